@@ -1,0 +1,74 @@
+using UnityEngine;
+using System.IO;
+using System.Threading;
+using System.Collections.Generic;
+
+/// <summary>
+/// Writes downloaded songs to persistentDataPath as id.mp3 on a background thread.
+/// </summary>
+public class FileTool : MonoBehaviour {
+    static FileTool _instance;
+
+    string basePath;
+
+    Thread _thread;
+
+    Dictionary<string, byte[]> dic;
+
+    void Awake() {
+        dic = new Dictionary<string, byte[]>();
+        basePath = Application.persistentDataPath;
+        _instance = this;
+
+    }
+
+    /// <summary>
+    /// Iterates over a snapshot so entries can be removed during the loop. An existing file is
+    /// deleted first, so it is replaced entirely.
+    /// </summary>
+    void _Run() {
+
+        foreach (KeyValuePair<string, byte[]> kvp in new List<KeyValuePair<string, byte[]>>(dic)) {
+            FileInfo info = new FileInfo(basePath + "//" + kvp.Key + ".mp3");
+            if (info.Exists) {
+                info.Delete();
+            }
+            Stream sw = info.Create();
+            sw.Write(kvp.Value, 0, kvp.Value.Length);
+            sw.Close();
+            sw.Dispose();
+            dic.Remove(kvp.Key);
+        }
+    }
+
+    public void SaveSone(string id, byte[] bt) {
+        if (dic.ContainsKey(id)) {
+            dic[id] = bt;
+        }
+        else {
+            dic.Add(id, bt);
+            // A thread starts only when the queue goes from empty to one entry. Entries added
+            // while the thread runs are picked up only if they arrive before its snapshot is
+            // taken.
+            if(dic.Count<2) {
+                if (_thread != null) {
+                    _thread = null;
+                }
+                _thread = new Thread(new ThreadStart(_Run));
+                _thread.Start();
+            }
+        }
+    }
+
+    public bool Exists(string id) {
+        FileInfo info = new FileInfo(basePath + "//" + id + ".mp3");
+        string path = basePath + "//" + id + ".mp3";
+        return info.Exists;
+    }
+
+    public static FileTool instance {
+        get {
+            return _instance;
+        }
+    }
+}
