@@ -1,4 +1,4 @@
-using Interactive;
+using static Interactive;
 using UnityEngine;
 using System.Collections;
 

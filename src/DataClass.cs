@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 #region data
-public class DataClass
+namespace DataClass
 {
     #region incoming
     //7002心跳

@@ -10,25 +10,27 @@ public class GameUI : MonoBehaviour {
     public GameStatePanel myStatePanel;
 
     public GameEndPanel myGameEndPanel;
-    
+
+    public GameBtnsPanel myBtnsPanel;
+
+    public GameExitPanel myExitPanel;
 
     void OnEnable() {
-
+        myBtnsPanel.ExitBtnClick += BtnsPanelExitClick;
+        myExitPanel.CancelBtnClick += ExitPanelCancelClick;
     }
 
     void OnDisable() {
-
-
+        myBtnsPanel.ExitBtnClick -= BtnsPanelExitClick;
+        myExitPanel.CancelBtnClick -= ExitPanelCancelClick;
     }
 
     void BtnsPanelExitClick() {
-
-        
-
+        myExitPanel.Show();
     }
 
     void ExitPanelCancelClick() {
-
+        myBtnsPanel.SetButton(myBtnsPanel.myExitBtn);
     }
 
     /// <summary>

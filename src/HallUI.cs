@@ -34,11 +34,16 @@ public class HallUI : MonoBehaviour
 
     private void OnEnable()
     {
-
+        MusicPlayer.instance.DirectionBeyond += MusicPlayerKeyBeyond;
+        myMajorPanel.DirectionBeyond += MajorPanelDirectionBeyond;
+        myFunctionPanel_Hall.DirectionBeyond += FunctionPanelDirectionBeyond;
     }
 
     private void OnDisable()
     {
+        MusicPlayer.instance.DirectionBeyond -= MusicPlayerKeyBeyond;
+        myMajorPanel.DirectionBeyond -= MajorPanelDirectionBeyond;
+        myFunctionPanel_Hall.DirectionBeyond -= FunctionPanelDirectionBeyond;
     }
 
     /// <summary>

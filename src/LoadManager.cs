@@ -12,6 +12,9 @@ public class LoadManager : MonoBehaviour {
 
     const float TimeOutMaxTime = 60f;
 
+    //游客歌曲地址
+    static string GusterSongURL = Environment.GetEnvironmentVariable("GAME_SONGS_URL") ?? "http://songs.example/";
+
     string PathURL;
 
     static LoadManager _instance;
@@ -200,7 +203,7 @@ public class LoadManager : MonoBehaviour {
                         return a.id == songList[0].id;
                     });
                     if (GameVO.isDebug) {
-                        GameVO.configInfo.webSite = "http://songs.example/";
+                        GameVO.configInfo.webSite = GusterSongURL;
                     }
                     songLoad = new WWW(GameVO.configInfo.webSite+  _songConfigInfo.url);
                      s = GameVO.configInfo.webSite + _songConfigInfo.url;
@@ -286,7 +289,7 @@ public class LoadManager : MonoBehaviour {
     /// <returns></returns>
     public IEnumerator DebugLoadSongLetter(string url) {
         GameVO.m_songLetterDebugFinish = false;
-        WWW _www = new WWW("http://songs.example/" + url);
+        WWW _www = new WWW(GusterSongURL + url);
         while (true) {
             if (_www.isDone) {
                 GameVO.m_isDebugSongDone = true;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Interactive;
+using static Interactive;
 using DataClass;
 
 /// <summary>

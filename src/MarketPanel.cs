@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DataClass;
+using static Interactive;
 
 /// <summary>
 /// Shop panel: category tabs, six goods buttons in two rows of three, page buttons and the buy

@@ -126,7 +126,8 @@ public class MyThread
     /// </summary>
     public void Stop()
     {
-        // Thread.Abort is not supported on some runtimes.
-        _thread.Abort();
+        // Closing the socket ends the blocking Receive, and _Run leaves its loop once the socket
+        // reports disconnected.
+        MySocket.instance.DisConnect();
     }
 }

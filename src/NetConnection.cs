@@ -10,7 +10,7 @@ public class NetConnection : MonoBehaviour
     public static int PlatformVersion = 3;
 
     //Node游戏服务器
-    static string host = "203.0.113.10";
+    static string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10";
     static int port = 8899;
 
     static int HeartTickDistanceTime = 5;

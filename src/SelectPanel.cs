@@ -1,5 +1,4 @@
 using DataClass;
-using Kit;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,6 +80,7 @@ public class SelectPanel : DanceButtonPanel {
         DataCenter.SC_CreateGame += CreateGame;
         DataCenter.SC_EnterStage += EnterStage;
         DataCenter.SC_GetReady += GetReadyHandler;
+        DataCenter.SC_ChangeStage += ChangeStage;
 
         m_selectBtn.onClick += DanceBtnClickHandler;
         m_startBtn.onClick += DanceBtnClickHandler;
@@ -109,6 +109,7 @@ public class SelectPanel : DanceButtonPanel {
         DataCenter.SC_CreateGame -= CreateGame;
         DataCenter.SC_EnterStage -= EnterStage;
         DataCenter.SC_GetReady -= GetReadyHandler;
+        DataCenter.SC_ChangeStage -= ChangeStage;
         DataCenter.SC_ChangeSong -= ChangeSongHandler;
 
         m_selectBtn.onClick -= DanceBtnClickHandler;

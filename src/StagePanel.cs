@@ -58,7 +58,7 @@ public class StagePanel : DanceButtonPanel
 
     List<RoomInfo> allRoomData = new List<RoomInfo>();
 
-    RoomList m_roomList = new RoomList();
+    DataClass.RoomList m_roomList = new DataClass.RoomList();
 
     [SerializeField]
     UIRoomItem[] m_roomItems = new UIRoomItem[m_showNum];
@@ -222,7 +222,7 @@ public class StagePanel : DanceButtonPanel
     }
 
 
-    private void RoomListHandler(RoomList data)
+    private void RoomListHandler(DataClass.RoomList data)
     {
         TipCanvas.instance.Show(data.status);
         if (data.status < 0)
@@ -455,7 +455,7 @@ public class StagePanel : DanceButtonPanel
     }
 
 
-    void CreateRoomItem(RoomList _data)
+    void CreateRoomItem(DataClass.RoomList _data)
     {
         int roomCenterIndex = 3;
         int roomListCount = _data.AllRoomData.Count;

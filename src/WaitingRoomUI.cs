@@ -30,6 +30,10 @@ public class WaitingRoomUI : MonoBehaviour {
     private void OnEnable()
     {
         MusicPlayer.instance.DirectionBeyond += MusicPlayerKeyBeyond;
+        myFunctionBtns.BtnClick += FunctionBtnsBtnClick;
+        myFunctionBtns.DirectionBeyond += FunctionBtnsKeyBeyond;
+        mySelectPanel.DirectionBeyond += SelectPanelKeyBeyond;
+        myExitPanel.CancelBtnClick += ExitPanelCancelClick;
     }
 
     /// <summary>
@@ -39,6 +43,10 @@ public class WaitingRoomUI : MonoBehaviour {
     private void OnDisable()
     {
         MusicPlayer.instance.DirectionBeyond -= MusicPlayerKeyBeyond;
+        myFunctionBtns.BtnClick -= FunctionBtnsBtnClick;
+        myFunctionBtns.DirectionBeyond -= FunctionBtnsKeyBeyond;
+        mySelectPanel.DirectionBeyond -= SelectPanelKeyBeyond;
+        myExitPanel.CancelBtnClick -= ExitPanelCancelClick;
     }
 
     private void MusicPlayerKeyBeyond(Interactive.KeyType type, DanceButton fromButton)

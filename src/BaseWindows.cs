@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// 窗口基类
+/// </summary>
+public class BaseWindows : MonoBehaviour
+{
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+}
