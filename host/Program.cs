@@ -1,7 +1,6 @@
 // The start: plays Unity's part for the game's first scene. It creates the persistent objects the
 // game reaches at start-up, then runs the frame loop; keys typed in the console go to Input.
 using System;
-using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 
@@ -34,9 +33,12 @@ static class Program
     static void Main()
     {
         FirstScene.Build();
+        DataCenter.SC_Config += data => Debug.Log("config: status " + data.status);
+        DataCenter.SC_GusterSongConfig += data => Debug.Log("guest catalogue: " + (data.info == null ? 0 : data.info.Count) + " songs of " + data.totalPage + " pages");
+        DataCenter.SC_AutoLogin += data => Debug.Log("auto-login: status " + data.status);
         new Thread(ReadKeys) { IsBackground = true }.Start();
 
-        Stopwatch clock = Stopwatch.StartNew();
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         long frames = 0;
         while (!EngineLoop.QuitRequested)
         {

@@ -51,6 +51,7 @@ public class MySocket
             }
             return;
         }
+        Debug.Log("connected " + host + ":" + port);
         DataServer.MessageOut -= Send;
         DataServer.MessageOut += Send;
         new MyThread().Start();

@@ -104,6 +104,7 @@ namespace UnityEngine
             {
                 m_error = e.Message;
             }
+            Debug.Log("WWW " + m_url + ": " + (m_error ?? m_bytes.Length + " bytes"));
             m_isDone = true;
         }
 
