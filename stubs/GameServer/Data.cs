@@ -1,180 +1,28 @@
-// Plain stand-in for the game's server: the JSON shapes the client reads (field names exactly as in
-// src/DataClass.cs, written with LitJson like the client reads them) and the data file (data.json).
+// Plain stand-in for the game's server: the data file (data.json). The JSON shapes sent to the client
+// are the game's own DataClass and SongData, linked from src/.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DataClass;
 using LitJson;
 
 namespace GameServer
 {
-    // ---- Shapes sent to the client (DataClass.*) ----
-
-    internal class UserInfo
-    {
-        public string id;
-        public int gender;
-        public int experience;
-        public string nickName;
-        public string icon;
-        public int score;
-        public int level;
-        public int constellation;
-        public int coin;
-        public string openId;
-    }
-
-    internal class RoomDetail
-    {
-        public string id;
-        public string userID;
-        public string songID;
-        public int observeNum;
-        public bool isRandom;
-        public int songType1;
-        public int songType2;
-        public int difficulty;
-        public int stageIndex;
-        public string songName;
-        public int songMode;
-    }
-
-    internal class RoomInfo
-    {
-        public string id;
-        public string password;
-        public int index;
-        public string createrName;
-        public bool isPlaying;
-        public int difficulty;
-        public string playerState;
-    }
-
-    internal class ConfigInfo
-    {
-        public string version;
-        public string webSite;
-        public int roomListPageSize;
-        public int KeyIcon_Duration;
-        public int KeyIcon_NiceTime;
-        public int KeyIcon_CoolTime;
-        public int KeyIcon_GreatTime;
-        public int KeyIcon_NiceScore;
-        public int KeyIcon_CoolScore;
-        public int KeyIcon_GreatScore;
-        public int KeyIcon_PerfectScore;
-        public int KeyIcon_MissScore;
-        public int SongBaseBPM;
-        public int MissActionNum;
-        public int MaxBagVolume;
-        public string QRCodeURL;
-        public string versionMd5;
-    }
-
-    internal class SongConfigInfo
-    {
-        public string id;
-        public string url;
-        public string name;
-        public string artist;
-        public int time;
-        public int maxDifficulty;
-        public int type;
-        public bool isCollect;
-        public string songLetter1URL;
-        public string songLetter2URL;
-        public string songLetter3URL;
-        public bool key4;
-        public bool key5;
-        public bool difficult;
-        public bool newSong;
-        public bool hotSong;
-    }
-
-    internal class ItemConfigInfo
-    {
-        public string id;
-        public string iconURL;
-    }
-
-    internal class BagItemInfo
-    {
-        public string id;
-        public string name;
-        public string icon;
-        public int num;
-        public int time;
-        public bool isUsing;
-    }
-
-    internal class MarketItemInfo
-    {
-        public string itemID;
-        public string goodsID;
-        public string name;
-        public string icon;
-        public bool isNew;
-        public int time1;
-        public int cost1;
-        public int time2;
-        public int cost2;
-        public int time3;
-        public int cost3;
-    }
-
-    internal class RegisterInfo
-    {
-        public string openid;
-        public string nickname;
-        public string province;
-        public string city;
-        public string icon;
-    }
-
-    // ---- The chart ("song letter") served over HTTP, in the client's SongData shape ----
-
-    internal class Chart
-    {
-        public int length;
-        public int bpm;
-        public int keyIconShowTime;
-        public List<ChartKeyIcon> allKeyIcons;
-        public List<ChartFigureAction> allFigureAction;
-        public List<ChartClimax> allClimax;
-    }
-
-    internal class ChartKeyIcon
-    {
-        public int beginTime;
-        public int type;
-    }
-
-    internal class ChartFigureAction
-    {
-        public int type;
-    }
-
-    internal class ChartClimax
-    {
-        public int beginTime;
-        public int type;
-        public int duration;
-    }
-
     // ---- The data file ----
 
     /// <summary>A song of the data file: its catalogue entry plus the chart of each mode (1 4-key, 2 5-key, 3 hard).</summary>
     internal class Song : SongConfigInfo
     {
-        public Chart chart1;
-        public Chart chart2;
-        public Chart chart3;
+        public SongData chart1;
+        public SongData chart2;
+        public SongData chart3;
 
         public bool HasMode(int mode)
         {
             return (mode == 1 && key4) || (mode == 2 && key5) || (mode == 3 && difficult);
         }
 
-        public Chart ChartOf(int mode)
+        public SongData ChartOf(int mode)
         {
             return mode == 1 ? chart1 : mode == 2 ? chart2 : mode == 3 ? chart3 : null;
         }

@@ -2,6 +2,7 @@
 // choice), the bag and market lists, and a round (5001 start → 5003 → 5004 → scores → 5011).
 // Everything here runs under the server's lock.
 using System;
+using DataClass;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -378,7 +379,7 @@ namespace GameServer
             {
                 return;
             }
-            Chart chart = data.FindSong(room.Detail.songID).ChartOf(room.Detail.difficulty);
+            SongData chart = data.FindSong(room.Detail.songID).ChartOf(room.Detail.difficulty);
             int mode = room.Detail.difficulty;
             room.Playing = true;
             int round = ++room.Round;

@@ -3,6 +3,7 @@
 // its PackageIn_* methods read. Players, rooms and rounds are kept in memory; songs, items and
 // accounts come from the data file. Rooms and rounds are in Rooms.cs, the HTTP side in Http.cs.
 using System;
+using DataClass;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
