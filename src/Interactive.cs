@@ -65,18 +65,17 @@ public class Interactive : MonoBehaviour
 
     void Update()
     {
-        foreach (var key in boardKeys)
+        KeyDown(boardKeys, BoardKeyDown);
+        KeyDown(blanketKeys, BlanketKeyDown);
+    }
+
+    static void KeyDown(Dictionary<KeyCode, KeyType> keys, Action<KeyType> keyDown)
+    {
+        foreach (var key in keys)
         {
-            if (Input.GetKeyDown(key.Key) && BoardKeyDown != null)
+            if (Input.GetKeyDown(key.Key) && keyDown != null)
             {
-                BoardKeyDown(key.Value);
-            }
-        }
-        foreach (var key in blanketKeys)
-        {
-            if (Input.GetKeyDown(key.Key) && BlanketKeyDown != null)
-            {
-                BlanketKeyDown(key.Value);
+                keyDown(key.Value);
             }
         }
     }
