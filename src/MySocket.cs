@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -18,6 +19,7 @@ public class MySocket
     public event Action SocketConnectFalse;
 
     private Socket _socket;
+    private Thread _receiveThread;
     private byte[] _receiveBytes = new byte[Buffer.MaxBuffLength];
 
     public bool Connected
@@ -35,6 +37,12 @@ public class MySocket
         if (Connected)
         {
             return;
+        }
+        // The receive thread of the last connection ends once its socket is closed; only one reads at a time.
+        Thread last = _receiveThread;
+        if (last != null && last != Thread.CurrentThread)
+        {
+            last.Join(1000);
         }
         try
         {
@@ -81,6 +89,7 @@ public class MySocket
     /// </summary>
     public List<byte> Receive()
     {
+        _receiveThread = Thread.CurrentThread;
         Socket socket = _socket;
         int count = 0;
         try
