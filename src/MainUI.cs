@@ -59,6 +59,9 @@ public class MainUI : MonoBehaviour
         {
             m_myNoticePanelUI.SetActive(true);
         }
+
+        // Sound leaves the music player inactive; it plays and takes keys on either screen.
+        MusicPlayer.instance.gameObject.SetActive(true);
     }
 
     public void Hide()
