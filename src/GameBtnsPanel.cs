@@ -9,6 +9,7 @@ public class GameBtnsPanel : DanceButtonPanel {
     public DanceButton myExitBtn;
 
     void Start() {
+        Reset();
     }
 
     void OnEnable() {
