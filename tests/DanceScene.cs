@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static GameTest;
 
 /// <summary>
 /// The "DanceStage" level's objects as its scene holds them: GameController with the note pool
@@ -136,11 +137,5 @@ public class DanceScene
             }
             EngineLoop.Frame();
         }
-    }
-
-    static T Activate<T>(T component) where T : Component
-    {
-        component.gameObject.SetActive(true);
-        return component;
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 
 /// <summary>
 /// What the scenes hold for the hall and the waiting room. MainUI (first scene, persistent) gets its
@@ -128,24 +129,6 @@ public class HallScene
         }
     }
 
-    public static T Get<T>(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return (T)f.GetValue(target);
-            }
-        }
-        throw new ArgumentException(target.GetType().Name + " has no field " + field);
-    }
-
-    static void Until(Func<bool> done)
-    {
-        Assert.True(EngineLoop.RunUntil(done, 15f), "timed out");
-    }
-
     void Build()
     {
         MainUI main = MainUI.instance;
@@ -259,23 +242,5 @@ public class HallScene
         go.SetActive(false);
         go.transform.SetParent(owner.transform);
         return go.transform;
-    }
-
-    static void Column(params DanceButton[] buttons)
-    {
-        for (int i = 1; i < buttons.Length; i++)
-        {
-            buttons[i - 1].myDownButton = buttons[i];
-            buttons[i].myUpButton = buttons[i - 1];
-        }
-    }
-
-    static void Row(params DanceButton[] buttons)
-    {
-        for (int i = 1; i < buttons.Length; i++)
-        {
-            buttons[i - 1].myRightButton = buttons[i];
-            buttons[i].myLeftButton = buttons[i - 1];
-        }
     }
 }

@@ -101,7 +101,7 @@ public class HallTests : GameTest
         Assert.True(Server.WaitForCommand(2003, 5000, sent + 1));
         Assert.Equal(sent + 1, Count(2003));
         Assert.Equal(GameVO.playerInfo.id, GameVO.roomDetail.userID);
-        Assert.True(HallScene.Get<Transform>(hall.Select, "m_hoster").gameObject.activeSelf);
+        Assert.True(Get<Transform>(hall.Select, "m_hoster").gameObject.activeSelf);
         Assert.False(hall.NotHoster.gameObject.activeSelf);
         Assert.Equal("Alice", WaitingRoom.Instance.myAllNameTxt[0].text);
         Assert.Equal("1/5", hall.Select.m_num.text);

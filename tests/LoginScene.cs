@@ -5,6 +5,7 @@ using UnityEngine;
 using ZXing;
 using ZXing.Common;
 using ZXing.QrCode;
+using static GameTest;
 
 /// <summary>
 /// The "Login" level's objects as its scene holds them: LoginController with the login panel (guest
@@ -119,19 +120,6 @@ public class LoginScene
         return url;
     }
 
-    static T Get<T>(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return (T)f.GetValue(target);
-            }
-        }
-        throw new ArgumentException(target.GetType().Name + " has no field " + field);
-    }
-
     static T Child<T>(T component) where T : Component
     {
         component.gameObject.SetActive(true);
@@ -156,23 +144,5 @@ public class LoginScene
         all[0] = first;
         rest.CopyTo(all, 1);
         return all;
-    }
-
-    static void Column(params DanceButton[] buttons)
-    {
-        for (int i = 1; i < buttons.Length; i++)
-        {
-            buttons[i - 1].myDownButton = buttons[i];
-            buttons[i].myUpButton = buttons[i - 1];
-        }
-    }
-
-    static void Row(params DanceButton[] buttons)
-    {
-        for (int i = 1; i < buttons.Length; i++)
-        {
-            buttons[i - 1].myRightButton = buttons[i];
-            buttons[i].myLeftButton = buttons[i - 1];
-        }
     }
 }
