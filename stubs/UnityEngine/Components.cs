@@ -65,21 +65,9 @@ namespace UnityEngine
             m_ints[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            int value;
-            return m_ints.TryGetValue(name, out value) ? value : 0;
-        }
-
         public void SetLayerWeight(int layerIndex, float weight)
         {
             m_layerWeights[layerIndex] = weight;
-        }
-
-        public float GetLayerWeight(int layerIndex)
-        {
-            float value;
-            return m_layerWeights.TryGetValue(layerIndex, out value) ? value : (layerIndex == 0 ? 1f : 0f);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -215,12 +203,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             m_floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return m_floats.TryGetValue(name, out value) ? value : 0f;
         }
     }
 }
