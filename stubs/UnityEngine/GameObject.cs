@@ -277,7 +277,7 @@ namespace UnityEngine
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
         internal Vector3 m_localPosition = Vector3.zero;
-        internal Quaternion m_localRotation = Quaternion.identity;
+        internal Vector3 m_localEulerAngles;
         internal Vector3 m_localScale = Vector3.one;
 
         internal Transform()
@@ -364,14 +364,14 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get { return m_localRotation; }
-            set { m_localRotation = value; }
+            get { return new Quaternion { m_eulerAngles = m_localEulerAngles }; }
+            set { m_localEulerAngles = value.m_eulerAngles; }
         }
 
         public Vector3 localEulerAngles
         {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value.x, value.y, value.z); }
+            get { return m_localEulerAngles; }
+            set { m_localEulerAngles = value; }
         }
     }
 

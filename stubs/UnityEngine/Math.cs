@@ -108,75 +108,10 @@ namespace UnityEngine
         }
     }
 
-    // Rotation as a unit quaternion; Euler angles in degrees, applied Z, then X, then Y.
+    // A rotation, kept as its Euler angles (plain state: nothing is rotated or drawn).
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Quaternion(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Quaternion identity
-        {
-            get { return new Quaternion(0f, 0f, 0f, 1f); }
-        }
-
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            double hx = x * Math.PI / 360.0;
-            double hy = y * Math.PI / 360.0;
-            double hz = z * Math.PI / 360.0;
-            double sx = Math.Sin(hx), cx = Math.Cos(hx);
-            double sy = Math.Sin(hy), cy = Math.Cos(hy);
-            double sz = Math.Sin(hz), cz = Math.Cos(hz);
-            // qy * qx * qz
-            return new Quaternion(
-                (float)(cy * sx * cz + sy * cx * sz),
-                (float)(sy * cx * cz - cy * sx * sz),
-                (float)(cy * cx * sz - sy * sx * cz),
-                (float)(cy * cx * cz + sy * sx * sz));
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sinX = 2.0 * (w * x - y * z);
-                double ex, ey, ez;
-                if (Math.Abs(sinX) > 0.99999)
-                {
-                    ex = Math.PI / 2 * Math.Sign(sinX);
-                    ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
-                    ez = 0.0;
-                }
-                else
-                {
-                    ex = Math.Asin(sinX);
-                    ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-                    ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-                }
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-            }
-        }
-
-        // Radians to degrees in [0, 360), rounded a little so 90 stays 90.
-        private static float Degrees(double radians)
-        {
-            double d = Math.Round(radians * 180.0 / Math.PI, 4) % 360.0;
-            if (d < 0)
-            {
-                d += 360.0;
-            }
-            return (float)d;
-        }
+        internal Vector3 m_eulerAngles;
     }
 
     public struct Color

@@ -123,7 +123,7 @@ namespace UnityEngine
             Transform ct = copy.transform;
             // The new root keeps the original's world position; children keep their local one.
             ct.m_localPosition = parent == null ? st.position : st.m_localPosition;
-            ct.m_localRotation = st.m_localRotation;
+            ct.m_localEulerAngles = st.m_localEulerAngles;
             ct.m_localScale = st.m_localScale;
             map[st] = ct;
             if (parent != null)
