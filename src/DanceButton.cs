@@ -55,6 +55,8 @@ public class DanceButton : MonoBehaviour {
     public float ClickDuration = .1f;
 
     void Awake() {
+        _sprite = m_nomalIcon;
+        spriteStr = _sprite.spriteName;
     }
     void OnEnable() {
     }
@@ -204,8 +206,6 @@ public class DanceButton : MonoBehaviour {
     /// 当enter按下，选择按钮按下状态
     /// </summary>
     public void Confirm() {
-        // spriteStr and _sprite are never assigned in this class, so this path needs them to be
-        // set before it is called.
         if (spriteStr.Contains(OverStr)) {
             isOver = false;
             spriteStr = spriteStr.Replace(OverStr, DownStr);

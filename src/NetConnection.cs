@@ -440,21 +440,29 @@ public class NetConnection : MonoBehaviour
         {
             while (true)
             {
-                if (allPackage.Count <= 0)
+                Package pkg;
+                lock (allPackage)
                 {
-                    isMsgIn = false;
-                    break;
+                    if (allPackage.Count <= 0)
+                    {
+                        isMsgIn = false;
+                        break;
+                    }
+                    pkg = allPackage[0];
+                    allPackage.RemoveAt(0);
                 }
-                DataServer.PackageIn(allPackage[0]);
-                allPackage.RemoveAt(0);
+                DataServer.PackageIn(pkg);
             }
         }
     }
 
     public static void PackageIn(Package pkg)
     {
-        allPackage.Add(pkg);
-        isMsgIn = true;
+        lock (allPackage)
+        {
+            allPackage.Add(pkg);
+            isMsgIn = true;
+        }
     }
     #endregion
 

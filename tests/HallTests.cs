@@ -217,6 +217,11 @@ public class HallTests : GameTest
             Assert.Contains("Alice", Bot.ReadString(left));
             Assert.Null(GameVO.roomDetail);
             Assert.True(hall.Hall.gameObject.activeInHierarchy);
+
+            // The hall still handles the server: an announcement shows.
+            Server.Broadcast("欢迎回来");
+            Until(() => hall.Notice.myTxt.text == "欢迎回来");
+            hall.CreateRoom();
         }
     }
 
