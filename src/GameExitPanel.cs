@@ -52,6 +52,7 @@ public class GameExitPanel : DanceTipPanel {
 
         AndroidNativeTool.ClearData();
 
+        Reset();
         SceneController.Change(SceneController.Type.login);
     }
 
@@ -78,6 +79,7 @@ public class GameExitPanel : DanceTipPanel {
         GameVO.niceNum = 0;
         GameVO.missNum = 0;
 
+        Reset();
         SceneController.Change(SceneController.Type.hall);
     }
 
@@ -92,6 +94,7 @@ public class GameExitPanel : DanceTipPanel {
                 GameVO.perfectNum = 0;
                 GameVO.niceNum = 0;
                 GameVO.missNum = 0;
+                Reset();
                 SceneController.Change(SceneController.Type.login);
             } else {
                     // isExit picks logout over leaving the room; the scene only changes when the
@@ -158,6 +161,9 @@ public class GameExitPanel : DanceTipPanel {
 
         base.Reset();
 
+        // A confirm that takes the player away closes the dialog here, without CancelBtnClick.
+        currentButton = null;
+        myMaskTween.gameObject.SetActive(false);
         gameObject.SetActive(false);
     }
 }

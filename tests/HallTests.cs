@@ -222,6 +222,16 @@ public class HallTests : GameTest
             Server.Broadcast("欢迎回来");
             Until(() => hall.Notice.myTxt.text == "欢迎回来");
             hall.CreateRoom();
+
+            // The dialog closed with the room it left: a song and mode are chosen in the new one.
+            Assert.False(hall.RoomExit.gameObject.activeSelf);
+            int leaves = Count(2008);
+            int loaded = Count(2011);
+            Press(KeyCode.Return);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Until(() => GameVO.songData != null && Count(2011) > loaded);
+            Assert.Equal(leaves, Count(2008));
         }
     }
 
