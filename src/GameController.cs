@@ -241,6 +241,8 @@ public class GameController : MonoBehaviour
         // before any tick runs.
         musicBeginTime = Time.time;
         missNum = 0;
+        m_isclick = false;
+        m_comboNum = 0;
         GameVO.m_arrow = 0;
         GameVO.score = 0;
         myGameKey.GameBegin(GameVO.songData.allKeyIcons);
@@ -259,13 +261,13 @@ public class GameController : MonoBehaviour
     {
         GameVO.m_fullMarks = 0;
         int num = _list.Count;
-        // The maximum assumes every hit is Perfect: 100 hits at tier rates plus 600 for each hit
-        // after that. With 150 notes, remainder is 50 and the total is 4000 + 9960 + 23300 + 30000
-        // = 67260. With fewer than 100 notes the remainder is negative.
-        int remainder = num - 100;
-        GameVO.m_fullMarks += 100 * 40;
-        GameVO.m_fullMarks += 120 * 83;
-        GameVO.m_fullMarks += 23300;
+        // The maximum assumes every hit is Perfect: each hit at its tier's rate (200, 332, 466)
+        // up to the 100th, plus 600 for each hit after that. With 150 notes, remainder is 50 and
+        // the total is 4000 + 9960 + 23300 + 30000 = 67260; with 30 notes it is 4000 + 3320.
+        int remainder = num - Mathf.Min(num, 100);
+        GameVO.m_fullMarks += Mathf.Min(num, 20) * 200;
+        GameVO.m_fullMarks += (Mathf.Min(num, 50) - Mathf.Min(num, 20)) * 332;
+        GameVO.m_fullMarks += (Mathf.Min(num, 100) - Mathf.Min(num, 50)) * 466;
         GameVO.m_fullMarks += remainder * 600;
     }
 

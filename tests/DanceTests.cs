@@ -102,9 +102,9 @@ public class DanceTests : GameTest
             Assert.Equal(new[] { 1, 3 }, new[] { GameVO.perfectNum, GameVO.missNum });
             Assert.Equal(mate, dance.Scores.myAllItems[1].myTxt.text);
             Assert.True(Server.WaitForCommand(5005, 5000, scores + 5));
-            // The last 4 notes send (score / full marks)² · 100 (0 here), then the counters.
+            // The last 4 notes send (score / full marks)² · 100 (200 of 4 × 200: 6), then the counters.
             Buffer sent = LastSent(5005);
-            Assert.Equal(new[] { 0, 0, 0, 0, 1, 3 }, Enumerable.Range(0, 6).Select(i => sent.GetInt()).ToArray());
+            Assert.Equal(new[] { 6, 0, 0, 0, 1, 3 }, Enumerable.Range(0, 6).Select(i => sent.GetInt()).ToArray());
             Assert.True(Server.WaitForCommand(5008, 5000, stumbles + 1));
             Package fell = bob.WaitFor(5010);
             fell.buffer.GetInt();
@@ -205,6 +205,24 @@ public class DanceTests : GameTest
         int[] expected = new[] { 80, 183, 163 }.Concat(Enumerable.Repeat(200, 17)).Concat(Enumerable.Repeat(332, 30))
             .Concat(Enumerable.Repeat(466, 50)).Concat(new[] { 200, 549, 489, 600, GameVO.configInfo.KeyIcon_MissScore, 200 }).ToArray();
         Assert.Equal(expected, scores.Skip(1).Select((s, i) => s - scores[i]).ToArray());
+    }
+
+    [Fact]
+    public void SongPlayedAgainScoresFromComboZeroAndReachesItsFullMarks()
+    {
+        GuestRound(Enumerable.Range(0, 21).Select(i => (1000 + 300 * i, KeyIconData.BasicType.Up)).ToArray());
+        // All Perfect: 20 hits in the first combo tier and one in the second, the chart's full marks.
+        (int, int, KeyCode)[] perfect = Enumerable.Range(0, 21).Select(i => (i, 60, KeyCode.None)).ToArray();
+        DanceScene.Dance(perfect);
+        Assert.Equal((20 * 200 + 332, 20 * 200 + 332), (GameVO.score, GameVO.m_fullMarks));
+
+        // The controller enabled again plays the song again, its combo starting over.
+        float first = GameController.musicBeginTime;
+        dance.Controller.enabled = false;
+        dance.Controller.enabled = true;
+        Until(() => GameController.musicBeginTime > first);
+        DanceScene.Dance(perfect);
+        Assert.Equal(20 * 200 + 332, GameVO.score);
     }
 
     [Fact]
