@@ -216,7 +216,7 @@ public class KeyIcon : MonoBehaviour
 			isDoubleIcon = true;
 			EnterStep.Add (KeyType.LowerLeft);
 			EnterStep.Add (KeyType.Middle);
-			myItem1.Show (KeyIconItem.KeyIconItemDirection.DoubleLeft);
+			myItem1.Show (KeyIconItem.KeyIconItemDirection.DoubleLowerLeft);
 			myItem2.Show (KeyIconItem.KeyIconItemDirection.DoubleMiddle);
 			break;
 		case KeyIconData.BasicType.LowerRightMiddle:

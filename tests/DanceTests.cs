@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The dance round: guest play, a round as host with Bob (a Bot) in the room, leaving from a round;
-/// then the rules the round rests on (judgement windows, score by combo tier, grade).
+/// then the rules the round rests on (judgement windows, score by combo tier, grade, note arrows).
 /// </summary>
 public class DanceTests : GameTest
 {
@@ -223,6 +223,15 @@ public class DanceTests : GameTest
         Until(() => GameController.musicBeginTime > first);
         DanceScene.Dance(perfect);
         Assert.Equal(20 * 200 + 332, GameVO.score);
+    }
+
+    [Fact]
+    public void DoubleNoteShowsTheArrowOfEachOfItsKeys()
+    {
+        GuestRound((1000, KeyIconData.BasicType.LowerLeftMiddle));
+        Until(() => Get<List<KeyIcon>>(dance.Controller.myGameKey, "allKeyIcon")?.Count > 0);
+        KeyIcon note = Get<List<KeyIcon>>(dance.Controller.myGameKey, "allKeyIcon")[0];
+        Assert.Equal(("LD_2", "M_2"), (note.myItem1.myIconSprite.spriteName, note.myItem2.myIconSprite.spriteName));
     }
 
     [Fact]
