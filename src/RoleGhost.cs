@@ -32,6 +32,7 @@ public class RoleGhost : MonoBehaviour {
 	}
 
 	public void Play(){
+		StopCoroutine("StopAnim");
 		StopCoroutine("ActionAnim");
 		StartCoroutine("ActionAnim");
 		StopCoroutine("AlphaAnim");

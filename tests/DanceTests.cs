@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The dance round: guest play, a round as host with Bob (a Bot) in the room, leaving from a round;
-/// then the rules the round rests on (judgement windows, score by combo tier, grade, note arrows).
+/// then the rules the round rests on (judgement windows, score by combo tier, grade, note arrows,
+/// afterimages).
 /// </summary>
 public class DanceTests : GameTest
 {
@@ -232,6 +233,24 @@ public class DanceTests : GameTest
         Until(() => Get<List<KeyIcon>>(dance.Controller.myGameKey, "allKeyIcon")?.Count > 0);
         KeyIcon note = Get<List<KeyIcon>>(dance.Controller.myGameKey, "allKeyIcon")[0];
         Assert.Equal(("LD_2", "M_2"), (note.myItem1.myIconSprite.spriteName, note.myItem2.myIconSprite.spriteName));
+    }
+
+    [Fact]
+    public void AfterimagesPlayedAgainSoonAfterAStopKeepFadingAndFreeingTheirSlots()
+    {
+        RoleGhost ghost = Scene.Build<RoleGhost>();
+        ghost.myShadowPre.AddComponent<MeshFilter>();
+        ghost.myShadowPre.AddComponent<Renderer>();
+        Activate(ghost);
+        EngineLoop.Run(1);
+        // One baked every 0.1 s, each fading over 1 s: the pool of 10 is enough.
+        ghost.Play();
+        EngineLoop.Run(30);
+        ghost.Stop();
+        EngineLoop.Run(30);
+        ghost.Play();
+        EngineLoop.Run(180);
+        Assert.Equal(10, Get<List<MeshFilter>>(ghost, "allShadows").Count);
     }
 
     [Fact]
