@@ -9,6 +9,8 @@ public abstract class DanceFunctionPanel : MonoBehaviour {
   }
 
   protected void Show() {
+    // A hide still fading would deactivate the panel just shown.
+    StopCoroutine("HideAnim");
     gameObject.SetActive(true);
     myTweenA.PlayForward();
   }

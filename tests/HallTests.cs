@@ -323,6 +323,12 @@ public class HallTests : GameTest
         panel.Show();
         EngineLoop.Run(3);
 
+        // Closed and opened again before its fade ends, the panel stays open.
+        panel.Hide();
+        panel.Show();
+        EngineLoop.Run(70);
+        Assert.True(panel.gameObject.activeSelf);
+
         // "All" → the language column → random → the song list (lands on row 2).
         Press(KeyCode.DownArrow);
         Press(KeyCode.RightArrow);
