@@ -38,6 +38,7 @@ public class UIGridContorl : MonoBehaviour {
 	public void ShowGameObj(int index)
 	{
 		transform.GetChild(index).gameObject.SetActive(true);
+		transform.GetChild(index).GetChild(0).gameObject.SetActive(true);
 	}
 
 	/// <summary>

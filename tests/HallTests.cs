@@ -105,6 +105,12 @@ public class HallTests : GameTest
         Assert.False(hall.NotHoster.gameObject.activeSelf);
         Assert.Equal("Alice", WaitingRoom.Instance.myAllNameTxt[0].text);
         Assert.Equal("1/5", hall.Select.m_num.text);
+
+        // No key hides a song row: a row hidden and shown again through the grid is seen.
+        UIGridContorl songs = Get<Transform>(hall.Select, "m_grid").GetComponent<UIGridContorl>();
+        songs.HideGameObj(0);
+        songs.ShowGameObj(0);
+        Assert.True(songs.transform.GetChild(0).GetChild(0).gameObject.activeInHierarchy);
     }
 
     [Fact]
