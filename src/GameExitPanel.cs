@@ -112,6 +112,8 @@ public class GameExitPanel : DanceTipPanel {
     }
 
     public void Show() {
+        // A hide still pending from the last cancel would close the dialog again.
+        StopCoroutine("HideAnim");
         gameObject.SetActive(true);
         StopCoroutine("ShowAnim");
         StartCoroutine("ShowAnim");
