@@ -111,6 +111,10 @@ public class MusicPlayer : DanceButtonPanel
 
     private void Begin()
     {
+        if (isPause)
+        {
+            myPlayBtn.ChangePlayBtnSprites(PauseBtnStr);
+        }
         isPause = false;
         _isNeedPlay = true;
         Sound.instance.PlayMusic(songInfo.id);
@@ -185,6 +189,11 @@ public class MusicPlayer : DanceButtonPanel
             if (songPlayList.Count <= 1)
             {
                 Sound.instance.RePlay();
+                if (isPause)
+                {
+                    myPlayBtn.ChangePlayBtnSprites(PauseBtnStr);
+                    isPause = false;
+                }
             }
             else
             {
