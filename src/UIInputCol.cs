@@ -107,13 +107,12 @@ public class UIInputCol : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mirrors CursorMoveRight so deleting undoes the move, but 'M' and 'm' go back by 0.84 instead
-	/// of 0.845, leaving 0.005 × fontSize of drift each time.
+	/// Mirrors CursorMoveRight so deleting undoes the move.
 	/// </summary>
 	private void CursorMoveLeft(char _c)
 	{
 		if(_c=='M'||_c=='m')
-			this.m_cursor.transform.localPosition = new Vector3(this.m_cursor.transform.localPosition.x-0.84f*this.m_contentLable.fontSize,this.m_cursor.transform.localPosition.y,this.m_cursor.transform.localPosition.z);
+			this.m_cursor.transform.localPosition = new Vector3(this.m_cursor.transform.localPosition.x-0.845f*this.m_contentLable.fontSize,this.m_cursor.transform.localPosition.y,this.m_cursor.transform.localPosition.z);
 		else if(_c=='J')
 			this.m_cursor.transform.localPosition = new Vector3(this.m_cursor.transform.localPosition.x-0.5f*this.m_contentLable.fontSize,this.m_cursor.transform.localPosition.y,this.m_cursor.transform.localPosition.z);
 		else if(_c=='C'||_c=='D'||_c=='H'||_c=='R'||_c=='N'||_c=='U'||_c=='w')
