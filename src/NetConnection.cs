@@ -167,6 +167,7 @@ public class NetConnection : MonoBehaviour
         System.Timers.Timer tc = new System.Timers.Timer();
         tc.Elapsed += MySocketConnect;
         tc.Interval = 7000;
+        tc.AutoReset = false;   //只重试一次，失败时会再触发本函数
         tc.Start();
         tc.Enabled = true;
 
@@ -180,6 +181,7 @@ public class NetConnection : MonoBehaviour
 
     void MySocketConnect(object source, System.Timers.ElapsedEventArgs e)
     {
+        ((System.Timers.Timer)source).Dispose();
         Debug.Log("111111");
         Connect();
     }
@@ -210,7 +212,6 @@ public class NetConnection : MonoBehaviour
         account = ac;
         password = pa;
         PlayerPrefs.SetString("myaccount", ac);
-        PlayerPrefs.SetString("mypassword", pa);
         
         DataCenter.Send_Login(account, password);
     }

@@ -3,8 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -227,6 +231,31 @@ public class LoginTests : GameTest
         Assert.True(MySocket.instance.Connected);
     }
 
+    static void GamePort(int port)
+    {
+        typeof(NetConnection).GetField("port", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, port);
+    }
+
+    [Fact]
+    public void StartsOnceTheServerIsUp()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        GamePort(((IPEndPoint)probe.LocalEndpoint).Port);
+        probe.Stop();
+        int failures = 0;
+        MySocket.instance.SocketConnectFalse += () => Interlocked.Increment(ref failures);
+        FirstScene.Build();
+
+        // The start's connection fails, then one retry every 7 s.
+        EngineLoop.RunUntil(() => failures > 3, 15.5f);
+        Assert.Equal(3, failures);
+
+        GamePort(ServerPort);
+        Until(() => Application.loadedLevelName == "Login" && GameVO.m_songLoadComplete);
+        Assert.Equal(3, failures);
+    }
+
     [Fact]
     public void ResetPasswordSendsThePhone()
     {
@@ -266,5 +295,6 @@ public class LoginTests : GameTest
         Assert.NotEmpty(PlayerPrefs.GetString("myaccount"));
         Assert.Equal(PlayerPrefs.GetString("myaccount"), Str(login));
         Assert.Equal("pw123", Str(login));
+        Assert.False(PlayerPrefs.HasKey("mypassword"));
     }
 }
