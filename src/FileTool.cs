@@ -23,39 +23,52 @@ public class FileTool : MonoBehaviour {
     }
 
     /// <summary>
-    /// Iterates over a snapshot so entries can be removed during the loop. An existing file is
-    /// deleted first, so it is replaced entirely.
+    /// Iterates over a snapshot so entries can be removed during the loop, and takes a new one
+    /// until the queue is empty. An existing file is deleted first, so it is replaced entirely.
+    /// An entry replaced while its old bytes were written stays queued.
     /// </summary>
     void _Run() {
-
-        foreach (KeyValuePair<string, byte[]> kvp in new List<KeyValuePair<string, byte[]>>(dic)) {
-            FileInfo info = new FileInfo(basePath + "//" + kvp.Key + ".mp3");
-            if (info.Exists) {
-                info.Delete();
+        bool more = true;
+        while (more) {
+            List<KeyValuePair<string, byte[]>> list;
+            lock (dic) {
+                list = new List<KeyValuePair<string, byte[]>>(dic);
             }
-            Stream sw = info.Create();
-            sw.Write(kvp.Value, 0, kvp.Value.Length);
-            sw.Close();
-            sw.Dispose();
-            dic.Remove(kvp.Key);
+            foreach (KeyValuePair<string, byte[]> kvp in list) {
+                FileInfo info = new FileInfo(basePath + "//" + kvp.Key + ".mp3");
+                if (info.Exists) {
+                    info.Delete();
+                }
+                Stream sw = info.Create();
+                sw.Write(kvp.Value, 0, kvp.Value.Length);
+                sw.Close();
+                sw.Dispose();
+                lock (dic) {
+                    if (dic[kvp.Key] == kvp.Value) {
+                        dic.Remove(kvp.Key);
+                    }
+                    more = dic.Count > 0;
+                }
+            }
         }
     }
 
     public void SaveSone(string id, byte[] bt) {
-        if (dic.ContainsKey(id)) {
-            dic[id] = bt;
-        }
-        else {
-            dic.Add(id, bt);
-            // A thread starts only when the queue goes from empty to one entry. Entries added
-            // while the thread runs are picked up only if they arrive before its snapshot is
-            // taken.
-            if(dic.Count<2) {
-                if (_thread != null) {
-                    _thread = null;
+        lock (dic) {
+            if (dic.ContainsKey(id)) {
+                dic[id] = bt;
+            }
+            else {
+                dic.Add(id, bt);
+                // A thread starts only when the queue goes from empty to one entry; the running
+                // thread ends only once it has emptied the queue.
+                if(dic.Count<2) {
+                    if (_thread != null) {
+                        _thread = null;
+                    }
+                    _thread = new Thread(new ThreadStart(_Run));
+                    _thread.Start();
                 }
-                _thread = new Thread(new ThreadStart(_Run));
-                _thread.Start();
             }
         }
     }

@@ -48,7 +48,7 @@ public class LoadManager : MonoBehaviour {
         songLetterCache = new Dictionary<string, string>();
         songLetterList = new List<SongLetterLoadData>();
 
-        TextureLoadingImg = Resources.Load("Image/loading.png") as Texture2D;
+        TextureLoadingImg = Resources.Load("Image/loading") as Texture2D;
         textureCache = new Dictionary<string, Texture2D>();
         textureList = new List<TextureLoadData>();
         
@@ -255,16 +255,18 @@ public class LoadManager : MonoBehaviour {
                     }
 
                     if (songLoad.isDone) {
-                        if (isNeedSave) {
+                        if (isNeedSave && songLoad.error == null) {
                             // Only network downloads are written to disk; songs read from a local
-                            // file are not saved again.
+                            // file are not saved again. A failed download is neither saved nor cached.
                             FileTool.instance.SaveSone(songList[0].id, songLoad.bytes);
 
                         }
-                        songCache.Add(songList[0].id, ac);
+                        if (songLoad.error == null) {
+                            songCache.Add(songList[0].id, ac);
+                        }
 
                         if (songList[0].complete != null) {
-                            songList[0].complete(true, songList[0].id);
+                            songList[0].complete(songLoad.error == null, songList[0].id);
                         }
                         songList.RemoveAt(0);
                         ClearLoad(songLoad);
@@ -281,6 +283,7 @@ public class LoadManager : MonoBehaviour {
 
     public void ClearSongList() {
         songList.Clear();
+        StopCoroutine("LoadSongCoroutine");
     }
     /// <summary>
     /// 调试加载歌词
@@ -313,6 +316,8 @@ public class LoadManager : MonoBehaviour {
     /// <param name="complete"></param>
     public void LoadSongLetter(string songID,int level, Action<string, int, string> complete) {
         songLetterList.Clear();
+        // A newer request replaces the one in flight.
+        StopCoroutine("LoadSongLetterCoroutine");
         songLetterCache.Clear();
         string key = songID+level.ToString();
         if (songLetterCache.ContainsKey(key)) {
@@ -429,9 +434,8 @@ public class LoadManager : MonoBehaviour {
 
             yield return textureLoad;
             textureLoadData.container.mainTexture = textureLoad.texture;
-            // Add throws if the id is already cached, which happens when two containers request
-            // the same icon.
-            textureCache.Add(textureLoadData.id, textureLoad.texture);
+            // Two containers may have requested the same icon; the later download replaces it.
+            textureCache[textureLoadData.id] = textureLoad.texture;
             ClearLoad(textureLoad);
             textureList.RemoveAt(0);
 

@@ -16,8 +16,12 @@ public class NativeTest : MonoBehaviour {
 
 	void OnEnable()
 	{
-		// Adds a listener on each enable with no matching removal, so it can stack.
 		Interactive.instance.BoardKeyDown += BoardHandler;
+	}
+
+	void OnDisable()
+	{
+		Interactive.instance.BoardKeyDown -= BoardHandler;
 	}
 	
 	private void BoardHandler(Interactive.KeyType type)
@@ -43,7 +47,8 @@ public class NativeTest : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Saves whatever bytes arrived under a fixed name, then marks the label.
+	/// Saves the downloaded bytes under a fixed name, then marks the label; a failed download
+	/// saves nothing.
 	/// </summary>
 	IEnumerator LoadSong()
 	{
@@ -51,8 +56,11 @@ public class NativeTest : MonoBehaviour {
 
 		yield return www;
 
-		FileTool.instance.SaveSone ("aaa", www.bytes);
+		if (www.error == null)
+		{
+			FileTool.instance.SaveSone ("aaa", www.bytes);
 
-		myLabel3.text = "down";
+			myLabel3.text = "down";
+		}
 	}
 }
