@@ -191,8 +191,8 @@ public class SongList : MonoBehaviour
         {
             return;
         }
-        // 确定
-        if (type == Interactive.KeyType.Enter)
+        // 确定; an empty list (e.g. no favourites) has no row to open
+        if (type == Interactive.KeyType.Enter && allSongItem.Count > 0)
         {
             isLock = true;
             mySongItemBg.gameObject.SetActive(false);
@@ -465,8 +465,9 @@ public class SongList : MonoBehaviour
     /// <param name="isTop">从上方进入：true，从下方进入：false</param>
     public void Activate(bool isTop)
     {
-        // From below, focus goes to the last row, so selectIndex equals the row count.
-        selectIndex = isTop ? 1 : allSongItem.Count + 1;
+        // From below, focus goes to the last row, so selectIndex equals the row count (1 when the
+        // list is empty, so the list keeps the focus).
+        selectIndex = isTop || allSongItem.Count == 0 ? 1 : allSongItem.Count;
         mySongItemBg.gameObject.SetActive(true);
         this.mySongItemBg.localPosition = new Vector3(0, -44 * (selectIndex - 1), 0);
     }

@@ -113,6 +113,8 @@ public class HallScene
     {
         SongPanel panel = Scene.Build<SongPanel>();
         panel.mySongList.mySongItemPre = Scene.Build<SongItem>("SongItem", Prefabs(panel)).gameObject;
+        SongPanelKind1 kind1 = panel.mySongPanelKind1;
+        Row(kind1.myTottalBtn, kind1.myRecommendBtn, kind1.myCollectBtn, kind1.myExitBtn);
         SongListInfoTip tip = panel.mySongList.mySongInfoTip;
         tip.gameObject.SetActive(false);
         Row(tip.myCancelBtn, tip.myEnsureBtn, tip.myCollectBtn);

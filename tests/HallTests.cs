@@ -357,4 +357,45 @@ public class HallTests : GameTest
         Until(() => GameVO.roomDetail.songID != "");
         Assert.Equal("tottal", System.Text.Encoding.UTF8.GetString(random.GetBytes(random.GetInt())));
     }
+
+    [Fact]
+    public void SongListIgnoresEnterWhenEmptyAndOpensLastRowFromBelow()
+    {
+        // Coco has no favourite songs.
+        HallScene.LogIn("wx_coco");
+        EnterHall();
+        hall.CreateRoom();
+        SongPanel panel = HallScene.BuildSongPanel();
+        panel.Show();
+        EngineLoop.Run(3);
+
+        // "All" → favourites (an empty list) → back, down to the language column, random, the list.
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.Return);
+        Press(KeyCode.LeftArrow);
+        Press(KeyCode.LeftArrow);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.DownArrow);
+        // Enter opens nothing; Up still leaves the list for random.
+        Press(KeyCode.Return);
+        int randoms = Count(2016);
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.Return);
+        Sent(2016, randoms + 1);
+
+        // Back to "All" and into the list, which is then entered from below (as from the page buttons).
+        Press(KeyCode.LeftArrow);
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.Return);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.DownArrow);
+        panel.mySongList.Activate(false);
+        Press(KeyCode.Return);
+        SongListInfoTip tip = panel.mySongList.mySongInfoTip;
+        Assert.True(tip.gameObject.activeSelf);
+        Assert.Equal(-44 * (GameVO.songConfigInfo.Count - 1), tip.transform.localPosition.y);
+    }
 }
