@@ -529,7 +529,7 @@ public class SelectPanel : DanceButtonPanel {
 
 
     private void ResetData() {
-        if (m_isHost) {
+        if (!GameVO.isDebug) {
             if (m_isHost) {
                 m_hoster.gameObject.SetActive(true);
                 m_notHoster.gameObject.SetActive(false);

@@ -149,6 +149,25 @@ public class HallTests : GameTest
     }
 
     [Fact]
+    public void GuestViewFollowsHostsSongChange()
+    {
+        using (Bot bob = Bot.LoggedIn("wx_bob"))
+        {
+            CreateRoomOf(bob);
+            EnterHall();
+            Until(() => hall.RoomItems[3].m_name.text == "Bob的房间");
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Until(() => Application.loadedLevelName == "WaitingRoom");
+
+            bob.Send(2014, "s002");
+            Until(() => GameVO.roomDetail.songID == "s002");
+            Assert.Equal("晨光", Get<UILabel>(hall.NotHoster, "m_songName").text);
+            Assert.True(hall.NotHoster.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
     public void HostChoosesSongModeAndStage()
     {
         using (Bot bob = Bot.LoggedIn("wx_bob"))
