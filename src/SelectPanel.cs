@@ -121,6 +121,7 @@ public class SelectPanel : DanceButtonPanel {
         m_smallStageBtn.onClick -= DanceBtnClickHandler;
         m_hardKeyBtn.onClick -= DanceBtnClickHandler;
         myStartBtn.onClick -= DanceBtnClickHandler;
+        Interactive.instance.BoardKeyDown -= BoardKeyDown;
 
 
 
@@ -172,7 +173,7 @@ public class SelectPanel : DanceButtonPanel {
             // song.
             if (m_idx < 0) {
                 m_currentSelectItem = m_currentGrid.transform.GetChild(GameVO.songConfigInfo.Count + m_idx);
-                m_selectItem.SetData(GameVO.songConfigInfo[GameVO.songConfigInfo.Count + m_idx], GameVO.songConfigInfo.Count + m_idx);
+                m_selectItem.SetData(GameVO.songConfigInfo[GameVO.songConfigInfo.Count + m_idx], GameVO.songConfigInfo.Count + m_idx + 1);
                 m_currentSelectItem.GetChild(0).gameObject.SetActive(false);
                 m_currentSongInfo = GameVO.songConfigInfo[GameVO.songConfigInfo.Count + m_idx];
             } else {
@@ -202,7 +203,7 @@ public class SelectPanel : DanceButtonPanel {
             m_selectItem.SetData(GameVO.songConfigInfo[0], 1);
             if(m_idx < 0) {
                 m_currentSelectItem = m_currentGrid.transform.GetChild(GameVO.songConfigInfo.Count + m_idx);
-                m_selectItem.SetData(GameVO.songConfigInfo[GameVO.songConfigInfo.Count + m_idx], GameVO.songConfigInfo.Count + m_idx);
+                m_selectItem.SetData(GameVO.songConfigInfo[GameVO.songConfigInfo.Count + m_idx], GameVO.songConfigInfo.Count + m_idx + 1);
                 m_currentSelectItem.GetChild(0).gameObject.SetActive(false);
                 m_currentSongInfo = GameVO.songConfigInfo[GameVO.songConfigInfo.Count + m_idx];
             } else {
@@ -473,7 +474,8 @@ public class SelectPanel : DanceButtonPanel {
                 }
             }
             m_startClickLock = false;
-        } else if (button == m_randomBtn.gameObject) {
+        } else if (button == m_randomBtn.gameObject && !m_clickLock) {
+            // Like the select button, ignored while a scroll runs.
             // Both completion flags are cleared before a new random song is chosen, so the old
             // download's state does not count for the new one.
             GameVO.m_songComplete = false;
