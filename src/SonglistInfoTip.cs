@@ -44,6 +44,8 @@ public class SongListInfoTip : DanceButtonPanel
         gameObject.SetActive(true);
         // Focus always starts on the confirm button.
         currentButton = myEnsureBtn;
+        // A hide still running would close the bar again when it ends.
+        StopCoroutine("HideAnim");
         StopCoroutine("ShowAnim");
         StartCoroutine("ShowAnim");
     }

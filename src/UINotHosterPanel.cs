@@ -112,8 +112,7 @@ public class UINotHosterPanel : MonoBehaviour
         }
     }
     /// <summary>
-    /// Unlike Init, stage 0 here hides both sprites; stages 1 and 2 are also written back to
-    /// roomDetail, but 0 is not.
+    /// Unlike Init, stage 0 here hides both sprites; each stage is also written back to roomDetail.
     /// </summary>
     private void ChangeStage(ChangeStage _data)
     {
@@ -123,6 +122,7 @@ public class UINotHosterPanel : MonoBehaviour
             case 0:
                 m_bigStage.gameObject.SetActive(false);
                 m_smallStage.gameObject.SetActive(false);
+                GameVO.roomDetail.stageIndex = 0;
                 break;
             case 1:
                 m_bigStage.gameObject.SetActive(true);
