@@ -84,7 +84,7 @@ public class UISongListPanel : DanceButtonPanel {
 		Interactive.instance.BoardKeyDown += BoardKeyDown;
 	}
 
-	void DisEnable()
+	void OnDisable()
 	{
 		m_selectBtn.onClick -= DanceBtnClickHandler;
 		m_startBtn.onClick -= DanceBtnClickHandler;
@@ -93,17 +93,20 @@ public class UISongListPanel : DanceButtonPanel {
 		m_fourKeyBtn.onClick -= DanceBtnClickHandler;
 		m_bigStageBtn.onClick -= DanceBtnClickHandler;
 		m_smallStageBtn.onClick -= DanceBtnClickHandler;
-
+		Interactive.instance.BoardKeyDown -= BoardKeyDown;
 	}
 
 	/// <summary>
-	/// CreateSongItems runs on each enable, so every re-enable instantiates another full set of
-	/// items and a second grid.
+	/// The items and the grid copy are made on the first enable only; a re-enable keeps the list
+	/// and its selection.
 	/// </summary>
 	void Init()
 	{
 		currentButton = m_selectBtn;
 
+		if (m_currentGrid != null) {
+			return;
+		}
 		CreateSongItems (7);
 		m_currentGrid.m_pos = 0;
 		m_noselectGrid.m_pos = 1;
@@ -368,8 +371,10 @@ public class UISongListPanel : DanceButtonPanel {
 	/// </summary>
 	void SetExtenPanelBtn(SongConfigInfo _data )
 	{
-		// All three optional buttons start hidden so a previous song's buttons do not linger.
+		// All three optional buttons start hidden, and random leads down to the big stage, so a
+		// previous song's buttons and links do not linger.
 		HideExtenPanelBtns ();
+		m_randomBtn.myDownButton = m_bigStageBtn;
 
 		if (_data.key4) {
 			m_fourKeyBtn.gameObject.SetActive(true);
@@ -412,9 +417,10 @@ public class UISongListPanel : DanceButtonPanel {
 			m_bigStageBtn.myUpButton = m_hardKeyBtn;
 		} else if (_data.key5) {
 			m_bigStageBtn.myUpButton = m_fiveKeyBtn;
-		} else {
-			// With no optional modes this still links to the hidden four-key button.
+		} else if (_data.key4) {
 			m_bigStageBtn.myUpButton = m_fourKeyBtn;
+		} else {
+			m_bigStageBtn.myUpButton = m_randomBtn;
 		}
 	}
 

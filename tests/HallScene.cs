@@ -122,6 +122,25 @@ public class HallScene
         return panel;
     }
 
+    /// <summary>
+    /// The waiting room's earlier song picker (the looping song list, Start to its right) as a root of
+    /// the current level, enabled: it takes the keys, focus on its song list.
+    /// </summary>
+    public static UISongListPanel BuildSongListPanel()
+    {
+        UISongListPanel panel = Scene.Build<UISongListPanel>(null, null, "m_grid", "m_songItem");
+        UIGridContorl grid = Scene.Build<UIGridContorl>("Grid", Get<Transform>(panel, "m_container"), "m_myUiGrid");
+        grid.m_myUiGrid = grid.gameObject.AddComponent<UIGrid>();
+        grid.gameObject.SetActive(true);
+        Scene.Set(panel, "m_grid", grid.m_myUiGrid);
+        UISongItem item = Scene.Build<UISongItem>("SongItem", Prefabs(panel));
+        item.gameObject.SetActive(true);
+        Scene.Set(panel, "m_songItem", item.transform);
+        Row(Get<DanceButton>(panel, "m_selectBtn"), Get<DanceButton>(panel, "m_startBtn"));
+        panel.gameObject.SetActive(true);
+        return panel;
+    }
+
     public static void Keys(params KeyCode[] keys)
     {
         foreach (KeyCode key in keys)

@@ -217,6 +217,28 @@ public class HallTests : GameTest
     }
 
     [Fact]
+    public void SongListPanelShownAgainKeepsOneListAndClicksOnce()
+    {
+        EnterHall();
+        hall.CreateRoom();
+        // Nothing in src shows this panel.
+        UISongListPanel panel = HallScene.BuildSongListPanel();
+        EngineLoop.Run(3);
+        panel.gameObject.SetActive(false);
+        panel.gameObject.SetActive(true);
+        EngineLoop.Run(3);
+        Assert.Equal(GameVO.songConfigInfo.Count, Get<UIGrid>(panel, "m_grid").transform.childCount);
+        Assert.Equal(2, Get<Transform>(panel, "m_container").childCount);
+
+        // Right to Start, Enter: one create-game request.
+        int creates = Count(5001);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.Return, 30);
+        Assert.True(Server.WaitForCommand(5001, 5000, creates + 1));
+        Assert.Equal(creates + 1, Count(5001));
+    }
+
+    [Fact]
     public void HomeButtonLeavesRoomForHall()
     {
         using (Bot bob = Bot.LoggedIn("wx_bob"))
