@@ -24,7 +24,7 @@ public class RoomItem : MonoBehaviour {
 
     public void SetData(DataClass.RoomInfo data) {
         this.data = data;
-        myLockIcon.SetActive(data.password == string.Empty);
+        myLockIcon.SetActive(data.password != string.Empty);
         myIndexTxt.text = data.index.ToString();
         myNameTxt.text = data.createrName + ScreenInfo.De + ScreenInfo.WuTai;
         myStateIcon.spriteName = data.isPlaying ? StateIconPlayingStr : StateIconWaitingStr;
@@ -54,10 +54,12 @@ public class RoomItem : MonoBehaviour {
     }
 
     public void FocusIn() {
-        // This covers the empty seats only if occupied seats come first in playerState. For
-        // "1200", playerNum is 2 and seats 2 and 3 are repainted.
-        for (int i = playerNum, l = myPersonIcons.Length; i < l; i++) {
-            myPersonIcons[i].spriteName = PersonIconOverStr;
+        // Only the empty seats are repainted: a seat past playerState or marked '0'. For "1020",
+        // seats 1, 3 and 4 are repainted.
+        for (int i = 0, l = myPersonIcons.Length; i < l; i++) {
+            if (i >= data.playerState.Length || data.playerState[i] == '0') {
+                myPersonIcons[i].spriteName = PersonIconOverStr;
+            }
         }
         // Starts at the first unlit star. Difficulty 1 repaints stars 1 and 2.
         for (int i = data.difficulty, l = myStars.Length; i < l; i++) {
@@ -67,8 +69,10 @@ public class RoomItem : MonoBehaviour {
     }
 
     public void FocusOut() {
-        for (int i = playerNum, l = myPersonIcons.Length; i < l; i++) {
-            myPersonIcons[i].spriteName = PersonIconDefaultStr;
+        for (int i = 0, l = myPersonIcons.Length; i < l; i++) {
+            if (i >= data.playerState.Length || data.playerState[i] == '0') {
+                myPersonIcons[i].spriteName = PersonIconDefaultStr;
+            }
         }
         for (int i = data.difficulty, l = myStars.Length; i < l; i++) {
             myStars[i].spriteName = StarDefaultStr;

@@ -138,8 +138,7 @@ public class StagePanel : DanceButtonPanel
             selectedLevelBtn.isSelect = false;
         }
         
-        // Any roomLevel other than 1, 2 or 3 keeps the previous button, which is no longer marked
-        // as selected.
+        // Any roomLevel other than 1, 2 or 3 keeps the previous button.
         if (roomLevel==1)
         {
             selectedLevelBtn = myJuniorHallBtn;
@@ -150,6 +149,7 @@ public class StagePanel : DanceButtonPanel
         {
             selectedLevelBtn = mySeniorHallBtn;
         }
+        selectedLevelBtn.isSelect = true;
     }
 
     public void Hide()
@@ -232,7 +232,7 @@ public class StagePanel : DanceButtonPanel
         m_roomList = data;
         Refresh();
         // A non-empty list starts the selection at the first room, and an empty list hides every
-        // slot.
+        // slot and drops the rooms shown before.
         if (m_roomList.AllRoomData.Count!=0)
         {
             GameVO.m_roomIndex = 1;
@@ -240,6 +240,8 @@ public class StagePanel : DanceButtonPanel
             SetRoomListPanel(1, m_showNum);
         }else
         {
+            allRoomData = data.AllRoomData;
+            m_curRoomInfo = null;
             InitRoomListPanel();
         }
     }
@@ -272,6 +274,7 @@ public class StagePanel : DanceButtonPanel
         {
             if (data.allRoomInfo.Count>0)
             {
+                GameVO.m_roomIndex = 1;
                 ResetRoomListPanel();
                 SetRoomListPanel(1, m_showNum);
             }
@@ -426,11 +429,11 @@ public class StagePanel : DanceButtonPanel
         {
             if (!GameVO.isDebug)
             {
-                GameVO.m_isEnterRoom = true;
-                // m_curRoomInfo is null on blank rows, so the join request is skipped.
-                // m_isEnterRoom is still set, however, which stops list updates.
+                // m_curRoomInfo is null on blank rows, so the join request is skipped and list
+                // updates go on.
                 if (m_curRoomInfo!=null)
                 {
+                    GameVO.m_isEnterRoom = true;
                     DataCenter.Send_JoinRoom(m_curRoomInfo.id);
                 }
             }
@@ -687,8 +690,8 @@ public class StagePanel : DanceButtonPanel
 
                 if ((count + m_idx) < m_roomList.AllRoomData.Count)
                 {
-                    m_selectRoomItem.SetData(m_roomList.AllRoomData[m_roomList.AllRoomData.Count + m_idx]);
-                    m_curRoomInfo = m_roomList.AllRoomData[m_roomList.AllRoomData.Count + m_idx];
+                    m_selectRoomItem.SetData(m_roomList.AllRoomData[count + m_idx]);
+                    m_curRoomInfo = m_roomList.AllRoomData[count + m_idx];
                     m_selectRoomItem.ShowLabs();
                 }
                 else
@@ -782,6 +785,7 @@ public class StagePanel : DanceButtonPanel
         TipCanvas.instance.Show(data.status);
         if (data.status < 0)
         {
+            GameVO.m_isEnterRoom = false;
             return;
         }
         if (GameVO.roomDetail != null)

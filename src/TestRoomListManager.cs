@@ -161,11 +161,11 @@ public class TestRoomListManager : MonoBehaviour
             //3 一般情况
             else
             {
-                for (int i = 0; i < m_datas.Length - _idx; i++)
+                for (int i = 0; i <= m_datas.Length - _idx; i++)
                 {
                     m_roomItems[divLength + i].SetData(m_datas[_idx + i - 1]);
                 }
-                for (int i = 1; i < _idx - 1; i++)
+                for (int i = 1; i <= _idx - 1; i++)
                 {
                     m_roomItems[divLength - i].SetData(m_datas[_idx - i - 1]);
                 }

@@ -84,7 +84,47 @@ public class HallTests : GameTest
             Assert.Equal("Coco的房间", hall.RoomItems[3].m_name.text);
             Press(KeyCode.UpArrow);
             Assert.Equal("Bob的房间", hall.SelectedRoomName.text);
+
+            // A pushed update puts the list back on its first room and the focus on create; Down
+            // then goes on from there.
+            Press(KeyCode.DownArrow);
+            bob.Send(2014, "s002");
+            Until(() => hall.RoomItems[3].m_name.text == "Bob的房间");
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.DownArrow);
+            Assert.Equal("Coco的房间", hall.SelectedRoomName.text);
         }
+    }
+
+    [Fact]
+    public void LegacyRoomEntryShowsLockAndKeepsPlayersOnFocus()
+    {
+        // Nothing in src fills the legacy room list: an entry is given a room as RoomList.Show does.
+        RoomItem room = Activate(Scene.Build<RoomItem>());
+        room.SetData(new DataClass.RoomInfo { id = "1001", password = "", createrName = "Bob", difficulty = 1, playerState = "10200" });
+        Assert.False(room.myLockIcon.activeSelf);
+        room.FocusIn();
+        Assert.Equal("GirlInRoom", room.myPersonIcons[2].spriteName);
+        Assert.Equal("StageEmptySeat2", room.myPersonIcons[1].spriteName);
+        room.FocusOut();
+        Assert.Equal("GirlInRoom", room.myPersonIcons[2].spriteName);
+        Assert.Equal("StageEmptySeat1", room.myPersonIcons[3].spriteName);
+    }
+
+    [Fact]
+    public void SampleRoomListFillsBothSidesOfTheCentre()
+    {
+        // Start shows the third of the four sample entries in the centre slot (3).
+        TestRoomListManager list = Scene.Build<TestRoomListManager>();
+        Item[] items = new Item[7];
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i] = Activate(Scene.Build<Item>("Item" + i, list.transform));
+        }
+        Scene.Set(list, "m_roomItems", items);
+        Activate(list);
+        EngineLoop.Run(1);
+        Assert.Equal(new[] { "", "1", "2", "3", "4", "", "" }, items.Select(i => Get<UILabel>(i, "m_value").text));
     }
 
     [Fact]
@@ -137,7 +177,10 @@ public class HallTests : GameTest
             Press(KeyCode.DownArrow);
             Press(KeyCode.Return);
             Until(() => Tip == "游戏进行中，无法加入房间");
-            Press(KeyCode.UpArrow);
+            // The list still takes pushed updates: back on its first room, the focus on create.
+            bob.Send(2014, "s002");
+            Until(() => hall.RoomItems[3].m_name.text == "Bob的房间");
+            Press(KeyCode.RightArrow);
             Press(KeyCode.Return);
             Until(() => Application.loadedLevelName == "WaitingRoom");
             Package joined = bob.WaitFor(2007);
