@@ -130,7 +130,7 @@ public class UIMajorPanel : DanceButtonPanel {
 			if(!GameVO.isDebug)
 			{
 				// Guards against sending the create request twice while waiting for the server
-				// reply; CreateRoomHandler clears the flag only when the reply succeeds.
+				// reply; CreateRoomHandler clears the flag only when the server refuses.
 				if(!GameVO.m_createRoomBtnIsClicked)
 				{
 					GameVO.m_createRoomBtnIsClicked = true;
@@ -227,11 +227,13 @@ public class UIMajorPanel : DanceButtonPanel {
 
 	private void CreateRoomHandler(CreateRoom data)
 	{
-		// The tip is shown for every status, including failures; a negative status stops here and
-		// leaves m_createRoomBtnIsClicked set.
+		// The tip is shown for every status, including failures; a negative status stops here,
+		// lets the create button send again and the room list take pushed rooms again.
 		TipCanvas.instance.Show(data.status);
 		
 		if(data.status<0){
+			GameVO.m_createRoomBtnIsClicked = false;
+			GameVO.m_creatRoom = false;
 			return ;
 		};
 		

@@ -154,6 +154,22 @@ public class HallTests : GameTest
     }
 
     [Fact]
+    public void RefusedCreateRoomCanBeSentAgain()
+    {
+        EnterHall();
+        // Logged out on the server, the player is refused a room.
+        int logouts = Count(2027);
+        DataCenter.Send_Logout();
+        Assert.True(Server.WaitForCommand(2027, 5000, logouts + 1));
+        int sent = Count(2003);
+        Press(KeyCode.Return);
+        Press(KeyCode.Return);
+        Until(() => Tip == "用户不存在");
+        Press(KeyCode.Return);
+        Assert.True(Server.WaitForCommand(2003, 5000, sent + 2));
+    }
+
+    [Fact]
     public void JoinRoomOfBotAndPlayingRoomRefused()
     {
         using (Bot bob = Bot.LoggedIn("wx_bob"))
