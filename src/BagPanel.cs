@@ -46,6 +46,13 @@ public class BagPanel : DanceButtonPanel
 			myTweenA.PlayForward();
 			myTweenS.PlayForward();
 		}
+		else
+		{
+			// A close still under way is stopped and the bag opens again from where it got to.
+			StopCoroutine("HideAnim");
+			myTweenA.PlayForward();
+			myTweenS.PlayForward();
+		}
 		// Focus moves to the first slot each time new data arrives.
 		SetButton(myItemBtn[0]);
 		myTurnIndexTxt.text = data.pageIndex + "/" + data.pageTotal;

@@ -76,7 +76,9 @@ public class BuyCanvas : DanceTipPanel {
         myCoinWarning.SetActive(false);
 
         gameObject.SetActive(true);
-        // Stopping by name first keeps a second Show from running two copies of the animation.
+        // Stopping by name first keeps a second Show from running two copies of the animation,
+        // or a close still under way from deactivating the dialog.
+        StopCoroutine("HideAnim");
         StopCoroutine("ShowAnim");
         StartCoroutine("ShowAnim");
     }

@@ -30,6 +30,9 @@ public class RankInfoCanvas : MonoBehaviour {
 
         gameObject.SetActive(true);
 
+        // A close still under way would deactivate the card once its tween time is up.
+        StopCoroutine("HideAnim");
+
         myTweenP.PlayForward();
 
         myTweenA.PlayForward();

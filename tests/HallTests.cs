@@ -417,6 +417,22 @@ public class HallTests : GameTest
         Assert.Equal("7天后失效", bag.myAllItems[1].myTimeTxt.text);
         Assert.Equal("X2", bag.myAllItems[1].myNumTxt.text);
         Assert.Equal("2/40", bag.myDilatationTxt.text);
+
+        // No key closes the bag either; shown again while it closes, it stays open.
+        bag.Hide();
+        EngineLoop.Run(10);
+        bag.Show(new DataClass.BagInfo { allItems = new System.Collections.Generic.List<DataClass.BagItemInfo>() });
+        EngineLoop.Run(70);
+        Assert.True(bag.myTweenS.gameObject.activeSelf);
+
+        // No key opens the rank panel either; a second entry picked reopens the info card, which stays open.
+        RankPanel rank = hall.Functions.myRankPanel;
+        rank.Show();
+        rank.myItemBtns[0].EnterConfirm();
+        EngineLoop.Run(70);
+        rank.myItemBtns[1].EnterConfirm();
+        EngineLoop.Run(70);
+        Assert.True(rank.myRankInfoCanvas.gameObject.activeSelf);
     }
 
     [Fact]
