@@ -55,8 +55,7 @@ public class UIActivePanel : DanceButtonPanel {
         this.Init();
 		//按钮事件
 		this.AddAllBtnsOnClick();
-		// Added without first clearing other handlers and never removed in OnDisable, so enabling
-		// this panel again adds another subscription.
+		// Added without first clearing other handlers; OnDisable removes it.
 		Interactive.instance.BoardKeyDown += BoardKeyDown;
 		DataCenter.SC_WeiXinRegisterActiveResult += ActiveGameResult;
 	}
@@ -66,6 +65,7 @@ public class UIActivePanel : DanceButtonPanel {
 		this.InitBtn();
 		//按钮事件
 		this.RemoveAllBtnsOnClick();
+		Interactive.instance.BoardKeyDown -= BoardKeyDown;
 		DataCenter.SC_WeiXinRegisterActiveResult -= ActiveGameResult;
     }
 

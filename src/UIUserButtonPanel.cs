@@ -155,6 +155,7 @@ public class UIUserButtonPanel : DanceButtonPanel
         {
             StartCoroutine(m_cancelBtn.ClickDownBtn());
             m_ExistPanel.SetActive(false);
+            m_3dModle.SetActive(true);
             currentButton = m_exitBtn;
         }
         else if (m_existCancelBtn.gameObject == button)

@@ -183,6 +183,13 @@ public class LoginTests : GameTest
         StartGame();
         Press(KeyCode.DownArrow);
         Press(KeyCode.Return);
+        // The dialog hides the 3D model; its cancel shows it again.
+        GameObject model = Get<GameObject>(scene.UserBtns, "m_3dModle");
+        Assert.False(model.activeSelf);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.Return);
+        Assert.True(model.activeSelf);
+        Press(KeyCode.Return);
         Press(KeyCode.Return);
 
         Sent(2027, 1);
