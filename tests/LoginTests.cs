@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -238,17 +237,12 @@ public class LoginTests : GameTest
         Assert.True(MySocket.instance.Connected);
     }
 
-    static void GamePort(int port)
-    {
-        typeof(NetConnection).GetField("port", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, port);
-    }
-
     [Fact]
     public void StartsOnceTheServerIsUp()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
-        GamePort(((IPEndPoint)probe.LocalEndpoint).Port);
+        PointGameAt(((IPEndPoint)probe.LocalEndpoint).Port);
         probe.Stop();
         int failures = 0;
         MySocket.instance.SocketConnectFalse += () => Interlocked.Increment(ref failures);
@@ -258,7 +252,7 @@ public class LoginTests : GameTest
         EngineLoop.RunUntil(() => failures > 3, 15.5f);
         Assert.Equal(3, failures);
 
-        GamePort(ServerPort);
+        PointGameAt(ServerPort);
         Until(() => Application.loadedLevelName == "Login" && GameVO.m_songLoadComplete);
         Assert.Equal(3, failures);
     }
