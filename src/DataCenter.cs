@@ -134,7 +134,7 @@ public class DataCenter
 	{
 
 		//心跳，服务器7002	
-		if (package.CommandID != 7002)
+		if (package.CommandID != SC_Command.HeartTick_Response)
 			return;
 		// The payload is read only when someone subscribes. With no listener, the fields stay
 		// unread and the reply is dropped.
@@ -155,7 +155,7 @@ public class DataCenter
 	{
 
 		//平台类型	
-		if (package.CommandID != 9008)
+		if (package.CommandID != SC_Command.Platform_Response)
 			return;
 		if (SC_Platform != null) {
 			DataClass.Platform data = new DataClass.Platform ();
@@ -169,7 +169,7 @@ public class DataCenter
 	public static void PackageIn_KickOut (Package package)
 	{
 		//被顶号的消息推送	
-		if (package.CommandID != 7003)
+		if (package.CommandID != SC_Command.KickOut_Recieve)
 			return;
 		if (SC_KickOut != null) {
 			DataClass.KickOut data = new DataClass.KickOut ();
@@ -184,7 +184,7 @@ public class DataCenter
 	{
 
 		//退出登录	
-		if (package.CommandID != 2028)
+		if (package.CommandID != SC_Command.Logout_Response)
 			return;
 		if (SC_Logout != null) {
 			DataClass.Logout data = new DataClass.Logout ();
@@ -201,7 +201,7 @@ public class DataCenter
 	{
 
 		//用于保持连接，正常情况下传15分钟内传一次保持连接服务器8002 token响应		
-		if (package.CommandID != 8002)
+		if (package.CommandID != SC_Command.Token_Response)
 			return;
 		if (SC_Token != null) {
 			DataClass.Token data = new DataClass.Token ();
@@ -221,7 +221,7 @@ public class DataCenter
 	{
 
 		//初始化微端响应
-		if (package.CommandID != 8003)
+		if (package.CommandID != SC_Command.CreateBox_Recieve)
 			return;
 		if (SC_CreateBoxRecieve != null) {
 			DataClass.CreateBoxRecieve data = new DataClass.CreateBoxRecieve ();
@@ -243,7 +243,7 @@ public class DataCenter
 	{
 
 		//获取验证码	
-		if (package.CommandID != 1008)
+		if (package.CommandID != SC_Command.SNCode_Response)
 			return;
 		if (SC_SNCode != null) {
 			DataClass.SNCode data = new DataClass.SNCode ();
@@ -258,7 +258,7 @@ public class DataCenter
 	{
 
 		//效验验证码	
-		if (package.CommandID != 1004)
+		if (package.CommandID != SC_Command.CodeCheck)
 			return;
 		if (SC_CodeCheck != null) {
 			DataClass.CodeCheck data = new DataClass.CodeCheck ();
@@ -272,7 +272,7 @@ public class DataCenter
 	{
 
 		//注册账号	
-		if (package.CommandID != 1006)
+		if (package.CommandID != SC_Command.RegistAccount_Response)
 			return;
 
 		if (SC_RegistAccount != null) {
@@ -294,7 +294,7 @@ public class DataCenter
 	public static void PackageIn_Login (Package package)
 	{
 		//登录
-		if (package.CommandID != 1002)
+		if (package.CommandID != SC_Command.Login_Response)
 			return;
 		if (SC_Login != null) {
 			DataClass.Login data = new DataClass.Login ();
@@ -317,7 +317,7 @@ public class DataCenter
 	public static void PackageIn_Config (Package package)
 	{
 		//获取配置文件
-		if (package.CommandID != 9002)
+		if (package.CommandID != SC_Command.Config_Response)
 			return;
 		if (SC_Config != null) {
 			DataClass.Config data = new DataClass.Config ();
@@ -341,7 +341,7 @@ public class DataCenter
 	public static void PackageIn_SongConfig (Package package)
 	{
 		//获取歌曲配置文件
-		if (package.CommandID != 9004)
+		if (package.CommandID != SC_Command.SongConfig_Response)
 			return;
 		if (SC_SongConfig != null) {
 			DataClass.SongConfig data = new DataClass.SongConfig ();
@@ -373,7 +373,7 @@ public class DataCenter
 	public static void PackageIn_ItemConfig (Package package)
 	{
 		//获取道具配置文
-		if (package.CommandID != 9006)
+		if (package.CommandID != SC_Command.ItemConfig_Response)
 			return;
 
 		if (SC_ItemConfig != null) {
@@ -401,7 +401,7 @@ public class DataCenter
 
 	public static void PackageIn_RoomList (Package package)
 	{
-		if (package.CommandID != 2002)
+		if (package.CommandID != SC_Command.RoomList_Response)
 			return;
 		if (SC_RoomList != null) {
 			DataClass.RoomList data = new DataClass.RoomList ();
@@ -436,7 +436,7 @@ public class DataCenter
 
 	public static void PackageIn_RoomList_ItemRecieve (Package package)
 	{
-		if (package.CommandID != 2002001)
+		if (package.CommandID != SC_Command.RoomList_AllRoomItem_Recieve)
 			return;
 		if (SC_RoomList_ItemRecieve != null) {
 			DataClass.RoomList_ItemRecieve data = new DataClass.RoomList_ItemRecieve ();
@@ -471,7 +471,7 @@ public class DataCenter
 
 	public static void PackageIn_RoomList_TotalPageRecieve (Package package)
 	{
-		if (package.CommandID != 2002002)
+		if (package.CommandID != SC_Command.RoomList_TotalPage_Recieve)
 			return;
 		if (SC_RoomList_TotalPageRecieve != null) {
 			DataClass.RoomList_TotalPageRecieve data = new DataClass.RoomList_TotalPageRecieve ();
@@ -486,7 +486,7 @@ public class DataCenter
 	/// </summary>   
 	public static void PackageIn_CreateRoom (Package package)
 	{
-		if (package.CommandID != 2004)
+		if (package.CommandID != SC_Command.CreateRoom_Response)
 			return;
 
 		if (SC_CreateRoom != null) {
@@ -505,7 +505,7 @@ public class DataCenter
 	/// </summary>   
 	public static void PackageIn_JoinRoom (Package package)
 	{
-		if (package.CommandID != 2006)
+		if (package.CommandID != SC_Command.JoinRoom_Response)
 			return;
 
 		if (SC_JoinRoom != null) {
@@ -548,7 +548,7 @@ public class DataCenter
 	/// </summary>   
 	public static void PackageIn_PlayerInRoom (Package package)
 	{
-		if (package.CommandID != 2007)
+		if (package.CommandID != SC_Command.PlayerInRoom_Recieve)
 			return;
 	
 		if (SC_PlayerInRoom != null) {
@@ -570,7 +570,7 @@ public class DataCenter
 	/// </summary>   
 	public static void PackageIn_LeaveRoom (Package package)
 	{
-		if (package.CommandID != 2009)
+		if (package.CommandID != SC_Command.LeaveRoom_Response)
 			return;
 		if (SC_LeaveRoom != null) {
 			DataClass.LeaveRoom data = new DataClass.LeaveRoom ();
@@ -584,7 +584,7 @@ public class DataCenter
 	/// </summary>   
 	public static void PackageIn_PlayerOutRoom (Package package)
 	{
-		if (package.CommandID != 2010)
+		if (package.CommandID != SC_Command.PlayerOutRoom_Recieve)
 			return;
 		if (SC_PlayerOutRoom != null) {
 			DataClass.PlayerOutRoom data = new DataClass.PlayerOutRoom ();
@@ -606,7 +606,7 @@ public class DataCenter
 	/// </summary>  
 	public static void PackageIn_SongComplete (Package package)
 	{
-		if (package.CommandID != 2012)
+		if (package.CommandID != SC_Command.SongComplete_Response)
 			return;
 		if (SC_SongComplete != null) {
 			DataClass.SongComplete data = new DataClass.SongComplete ();
@@ -623,7 +623,7 @@ public class DataCenter
 	/// </summary>  
 	public static void PackageIn_PlayerMateSongLoaded (Package package)
 	{
-		if (package.CommandID != 2013)
+		if (package.CommandID != SC_Command.PlayerMateSongLoaded_Recieve)
 			return;
 		if (SC_PlayerMateSongLoaded != null) {
 			DataClass.PlayerMateSongLoaded data = new DataClass.PlayerMateSongLoaded ();
@@ -643,7 +643,7 @@ public class DataCenter
 	/// </summary>  
 	public static void PackageIn_ChangeSong (Package package)
 	{
-		if (package.CommandID != 2015)
+		if (package.CommandID != SC_Command.ChangeSong_Response)
 			return;
 		if (SC_ChangeSong != null) {
 			DataClass.ChangeSong data = new DataClass.ChangeSong ();
@@ -656,7 +656,7 @@ public class DataCenter
 
 	public static void PackageIn_RandomSong (Package package)
 	{
-		if (package.CommandID != 2017)
+		if (package.CommandID != SC_Command.RandomSong_Response)
 			return;
 		if (SC_RandomSong != null) {
 			DataClass.RandomSong data = new DataClass.RandomSong ();
@@ -670,7 +670,7 @@ public class DataCenter
 
 	public static void PackageIn_RoomDetailChanged (Package package)
 	{
-		if (package.CommandID != 2018)
+		if (package.CommandID != SC_Command.RoomDetailChanged_Recieve)
 			return;
 		if (SC_RoomDetailChanged != null) {
 			DataClass.RoomDetailChanged data = new DataClass.RoomDetailChanged ();
@@ -687,7 +687,7 @@ public class DataCenter
 	public static void PackageIn_ChangeStage (Package package)
 	{
 
-		if (package.CommandID != 2020)
+		if (package.CommandID != SC_Command.ChangeStage_Response)
 			return;
 		if (SC_ChangeStage != null) {
 			DataClass.ChangeStage data = new DataClass.ChangeStage ();
@@ -701,7 +701,7 @@ public class DataCenter
 
 	public static void PackageIn_GetReady (Package package)
 	{
-		if (package.CommandID != 2022)
+		if (package.CommandID != SC_Command.GetReady_Response)
 			return;
 		if (SC_GetReady != null) {
 			DataClass.GetReady data = new DataClass.GetReady ();
@@ -715,7 +715,7 @@ public class DataCenter
 	/// </summary>  
 	public static void PackageIn_CollectSong (Package package)
 	{
-		if (package.CommandID != 6002)
+		if (package.CommandID != SC_Command.CollectSong_Response)
 			return;
 		if (SC_CollectSong != null) {
 			Debug.Log ("PackageIn_CollectSong");
@@ -742,7 +742,7 @@ public class DataCenter
 	/// </summary>  
 	public static void PackageIn_PlayerInfoChanged (Package package)
 	{
-		if (package.CommandID != 2029)
+		if (package.CommandID != SC_Command.PlayerInfo_Recieve)
 			return;
 		if (SC_PlayerInfoChanged != null) {
 			DataClass.PlayerInfoChanged data = new DataClass.PlayerInfoChanged ();
@@ -766,7 +766,7 @@ public class DataCenter
 	/// </summary>  
 	public static void PackageIn_PlayerMatesInfoChanged (Package package)
 	{
-		if (package.CommandID != 2030)
+		if (package.CommandID != SC_Command.PlayerMatesInfo_Recieve)
 			return;
 		if (SC_PlayerMatesInfoChanged != null) {
 			DataClass.PlayerMatesInfoChanged data = new DataClass.PlayerMatesInfoChanged ();
@@ -791,7 +791,7 @@ public class DataCenter
 
 	public static void PackageIn_CreateGame (Package package)
 	{
-		if (package.CommandID != 5002)
+		if (package.CommandID != SC_Command.CreateGame_Response)
 			return;
 		if (SC_CreateGame != null) {
 			DataClass.CreateGame data = new DataClass.CreateGame ();
@@ -805,7 +805,7 @@ public class DataCenter
 	/// </summary> 
 	public static void PackageIn_BagInfo (Package package)
 	{
-		if (package.CommandID != 2024)
+		if (package.CommandID != SC_Command.BagInfo_Response)
 			return;
 
 		if (SC_BagInfo != null) {
@@ -838,7 +838,7 @@ public class DataCenter
 	/// </summary> 
 	public static void PackageIn_MarketInfo (Package package)
 	{
-		if (package.CommandID != 2026)
+		if (package.CommandID != SC_Command.MarketInfo_Response)
 			return;
 		if (SC_MarketInfo != null) {
 			DataClass.MarketInfo data = new DataClass.MarketInfo ();
@@ -866,7 +866,7 @@ public class DataCenter
 
 	public static void PackageIn_EnterStage (Package package)
 	{
-		if (package.CommandID != 5003)
+		if (package.CommandID != SC_Command.EnterStage_Recieve)
 			return;
 		if (SC_EnterStage != null) {
 
@@ -880,7 +880,7 @@ public class DataCenter
 
 	public static void PackageIn_GameBegin (Package package)
 	{
-		if (package.CommandID != 5004)
+		if (package.CommandID != SC_Command.GameBegin_Recieve)
 			return;
 		if (SC_GameBegin != null) {
 			DataClass.GameBegin data = new DataClass.GameBegin ();
@@ -892,7 +892,7 @@ public class DataCenter
 
 	public static void PackageIn_SendScore (Package package)
 	{
-		if (package.CommandID != 5006)
+		if (package.CommandID != SC_Command.SendScore_Response)
 			return;
 		if (SC_SendScore != null) {
 			DataClass.SendScore data = new DataClass.SendScore ();
@@ -905,7 +905,7 @@ public class DataCenter
 
 	public static void PackageIn_PlayerMateScore (Package package)
 	{
-		if (package.CommandID != 5007)
+		if (package.CommandID != SC_Command.PlayerMateScore_Recieve)
 			return;
 		if (SC_PlayerMateScore != null) {
 			DataClass.PlayerMateScore data = new DataClass.PlayerMateScore ();
@@ -924,7 +924,7 @@ public class DataCenter
 
 	public static void PackageIn_RoleMissAction (Package package)
 	{
-		if (package.CommandID != 5009)
+		if (package.CommandID != SC_Command.RoleMissAction_Response)
 			return;
 		if (SC_RoleMissAction != null) {
 			DataClass.RoleMissAction data = new DataClass.RoleMissAction ();
@@ -937,7 +937,7 @@ public class DataCenter
 
 	public static void PackageIn_PlayerMateMissAction (Package package)
 	{
-		if (package.CommandID != 5010)
+		if (package.CommandID != SC_Command.PlayerMateMissAction_Recieve)
 			return;
 		if (SC_PlayerMateMissAction != null) {
 			DataClass.PlayerMateMissAction data = new DataClass.PlayerMateMissAction ();
@@ -955,7 +955,7 @@ public class DataCenter
 
 	public static void PackageIn_GameEnd (Package package)
 	{
-		if (package.CommandID != 5011)
+		if (package.CommandID != SC_Command.GameEnd_Recieve)
 			return;
 
 		if (SC_GameEnd != null) {
@@ -995,7 +995,7 @@ public class DataCenter
 
 	public static void PackageIn_SystemMessage (Package package)
 	{
-		if (package.CommandID != 9009)
+		if (package.CommandID != SC_Command.SystemMessage_Recieve)
 			return;
 		if (SC_SystemMessage != null) {
 			DataClass.SystemMessage data = new DataClass.SystemMessage ();
@@ -1013,7 +1013,7 @@ public class DataCenter
 
 	public static void PackageIn_ResetPassword (Package package)
 	{
-		if (package.CommandID != 1010)
+		if (package.CommandID != SC_Command.ResetPassword)
 			return;
 		if (SC_ResetPassword != null) {
 			DataClass.ResetPassword data = new DataClass.ResetPassword ();
@@ -1024,7 +1024,7 @@ public class DataCenter
 
 	public static void PackageIn_RandomID (Package package)
 	{
-		if (package.CommandID != 7070)
+		if (package.CommandID != SC_Command.RandomID_Response)
 			return;
 		if (SC_RandomID != null) {
 			DataClass.RandomID data = new DataClass.RandomID ();
@@ -1041,7 +1041,7 @@ public class DataCenter
 	//获取微信注册URL
 	public static void PackageIn_WeiXinRegister (Package package)
 	{
-		if (package.CommandID != 7091)
+		if (package.CommandID != SC_Command.WeiXinRegisterUrl_Response)
 			return;
 		if (SC_WeiXinRegisterUrl != null) {
 			DataClass.WeiXinRegisterURL data = new DataClass.WeiXinRegisterURL ();
@@ -1058,7 +1058,7 @@ public class DataCenter
 	//微信注册推送返回
 	public static void PackageIn_WeiXinRegisterPush (Package package)
 	{
-		if (package.CommandID != 7021)
+		if (package.CommandID != SC_Command.WeiXinRegisterUrl_Push)
 			return;
 		if (SC_WeiXinRegister != null) {
 			DataClass.WeiXinRegisterInfo data = new DataClass.WeiXinRegisterInfo ();		
@@ -1088,7 +1088,7 @@ public class DataCenter
 	//微信登陆推送返回
 	public static void PackageIn_WeiXinLoginPush (Package package)
 	{
-		if (package.CommandID != 7100)
+		if (package.CommandID != SC_Command.WeiXinLogin_Push)
 			return;
 		if (SC_WeiXinLogin != null) {
 			DataClass.Login data = new DataClass.Login ();
@@ -1117,7 +1117,7 @@ public class DataCenter
 	//微信注册用户激活返回
 	public static void PackageIn_WeiXinRegisterUserInfo_Response (Package package)
 	{
-		if (package.CommandID != 7302)
+		if (package.CommandID != SC_Command.WeiXinRegisterUserInfo_Response)
 			return;
 	
 		// This handler and the handlers after it (7089, 7096, 7094, 6566, 5556) do not check for
@@ -1141,7 +1141,7 @@ public class DataCenter
 	//微信登录URL返回
 	public static void PackageIn_WeiXinLoginUrl_Response (Package package)
 	{
-		if (package.CommandID != 7089)
+		if (package.CommandID != SC_Command.WeiXinLoginUrl_Response)
 			return;
 		
 		DataClass.WeiXinLoginURL data = new DataClass.WeiXinLoginURL ();		
@@ -1160,7 +1160,7 @@ public class DataCenter
 	//微信用户修改歌曲返回
 	public static void PackageIn_ChangeModeOrSong_Response (Package package)
 	{
-		if (package.CommandID != 7096)
+		if (package.CommandID != SC_Command.ChangeModeOrSong_Response)
 			return;
 		
 		DataClass.ChangeModeOrSong data = new DataClass.ChangeModeOrSong ();		
@@ -1183,7 +1183,7 @@ public class DataCenter
 	//微信用户开始游戏返回
 	public static void PackageIn_UserStartGame_Response (Package package)
 	{
-		if (package.CommandID != 7094)
+		if (package.CommandID != SC_Command.UserStartGame_Response)
 			return;		
 		// This reply has no payload of its own. It raises SC_Login again with the user info saved
 		// by the 7100 handler. If no 7100 login has been stored, listeners get whatever
@@ -1195,7 +1195,7 @@ public class DataCenter
 	//获取BUY渠道返回
 	public static void PackageIn_Channel_Response (Package package)
 	{
-		if (package.CommandID != 6566)
+		if (package.CommandID != SC_Command.GetBuyChannel_Response)
 			return;
 		DataClass.GetByuChannel data = new DataClass.GetByuChannel ();		
 		data.status = package.buffer.GetInt ();					
@@ -1218,7 +1218,7 @@ public class DataCenter
 	//openID登陆返回
 	public static void PackageIn_Openid_Response (Package package)
 	{
-		if (package.CommandID != 5556)
+		if (package.CommandID != SC_Command.OpenId_Response)
 			return;
 		DataClass.Login data = new DataClass.Login ();		
 		data.status = package.buffer.GetInt ();					
@@ -1238,7 +1238,7 @@ public class DataCenter
 	//获取游客歌曲
 	public static void PackageIn_GusterSong (Package package)
 	{
-		if (package.CommandID != 6888)
+		if (package.CommandID != SC_Command.GusterGetSong_Response)
 			return;
 		if (SC_GusterSongConfig != null) {
 			DataClass.SongConfig data = new DataClass.SongConfig ();
@@ -1274,33 +1274,33 @@ public class DataCenter
 	{
 		// Requests with no fields still send an empty Buffer, so the package always has a body
 		// object.
-		DataServer.PackageOut (new Package (7001, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.HeartTick, new Buffer ()));
 	}
 	
 	// 9007发送平台选择
 	public static void Send_Platform (int index)
 	{
 		Buffer buffer = Parse (index);
-		DataServer.PackageOut (new Package (9007, buffer));
+		DataServer.PackageOut (new Package (CS_Command.Platform, buffer));
 	}
 	
 
 	//获取token
 	public static void Send_Token ()
 	{
-		DataServer.PackageOut (new Package (8001, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.Token, new Buffer ()));
 	}
 	
 	public static void Send_Logout ()
 	{
-		DataServer.PackageOut (new Package (2027, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.Logout, new Buffer ()));
 	}
 	
 	//登入
 	public static void Send_Login (string phoneNumber, string password)
 	{
 		Buffer buffer = Parse (phoneNumber, password);
-		DataServer.PackageOut (new Package (1001, buffer));
+		DataServer.PackageOut (new Package (CS_Command.Login, buffer));
 	}
 	
 	// 获取验证码	
@@ -1308,7 +1308,7 @@ public class DataCenter
 	{
 		// The phone number is written twice, as two length-prefixed strings.
 		Buffer buffer = Parse (phoneNumber, phoneNumber);
-		DataServer.PackageOut (new Package (1007, buffer));
+		DataServer.PackageOut (new Package (CS_Command.SNCode, buffer));
 	}
 	
 	// 效验验证码	
@@ -1317,7 +1317,7 @@ public class DataCenter
 		// The field order differs from the parameter order. Phone comes first, then Identifying,
 		// then SNCode.
 		Buffer buffer = Parse (phoneNumber, Identifying, SNCode);
-		DataServer.PackageOut (new Package (1003, buffer));
+		DataServer.PackageOut (new Package (CS_Command.CodeCheck, buffer));
 	}
 	
 	// 注册账号	
@@ -1325,7 +1325,7 @@ public class DataCenter
 	{
 		// The wire order is nickname string, sex int, password string, platform int.
 		Buffer buffer = Parse (nickName, sex, password,platNum);
-		DataServer.PackageOut (new Package (1005, buffer));
+		DataServer.PackageOut (new Package (CS_Command.RegistAccount, buffer));
 	}	
 	
 	// 获取配置文件	
@@ -1333,7 +1333,7 @@ public class DataCenter
 	{
 		Debug.Log("9001");
 		Buffer buffer = Parse (version, platform);
-		DataServer.PackageOut (new Package (9001, buffer));
+		DataServer.PackageOut (new Package (CS_Command.Config, buffer));
 	}
 	
 	/// <summary>
@@ -1343,7 +1343,7 @@ public class DataCenter
 	public static void Send_SongConfig (int pageIndex)
 	{
 		Buffer buffer = Parse (pageIndex);
-		DataServer.PackageOut (new Package (9003, buffer));
+		DataServer.PackageOut (new Package (CS_Command.SongConfig, buffer));
 	}
 	
 	/// <summary>
@@ -1352,7 +1352,7 @@ public class DataCenter
 	public static void Send_ItemConfig (int pageIndex)
 	{
 		Buffer buffer = Parse (pageIndex);
-		DataServer.PackageOut (new Package (9005, buffer));
+		DataServer.PackageOut (new Package (CS_Command.ItemConfig, buffer));
 	}
 	
 	/// <summary>
@@ -1362,7 +1362,7 @@ public class DataCenter
 	{
 		// The int order matches the header that the 2002 reply echoes back, followed by the bool.
 		Buffer buffer = Parse (stageLevel, stageScreen, pageIndex, isFreeRoom);
-		DataServer.PackageOut (new Package (2001, buffer));
+		DataServer.PackageOut (new Package (CS_Command.RoomList, buffer));
 	}
 	
 	/// <summary>
@@ -1371,7 +1371,7 @@ public class DataCenter
 	public static void Send_CreateRoom (int level, string passWord)
 	{
 		Buffer buffer = Parse (level, passWord);
-		DataServer.PackageOut (new Package (2003, buffer));
+		DataServer.PackageOut (new Package (CS_Command.CreateRoom, buffer));
 	}	
 	
 	/// <summary>
@@ -1380,7 +1380,7 @@ public class DataCenter
 	public static void Send_JoinRoom (string roomID)
 	{
 		Buffer buffer = Parse (roomID);
-		DataServer.PackageOut (new Package (2005, buffer));
+		DataServer.PackageOut (new Package (CS_Command.JoinRoom, buffer));
 	}
 	
 	/// <summary>
@@ -1388,7 +1388,7 @@ public class DataCenter
 	/// </summary> 
 	public static void Send_LeaveRoom ()
 	{
-		DataServer.PackageOut (new Package (2008, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.LeaveRoom, new Buffer ()));
 	}
 	
 	/// <summary>
@@ -1396,7 +1396,7 @@ public class DataCenter
 	/// </summary> 
 	public static void Send_SongComplete ()
 	{
-		DataServer.PackageOut (new Package (2011, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.SongComplete, new Buffer ()));
 	}
 	
 	/// <summary>
@@ -1405,25 +1405,25 @@ public class DataCenter
 	public static void Send_ChangeSong (string songID)
 	{
 		Buffer buffer = Parse (songID);
-		DataServer.PackageOut (new Package (2014, buffer));
+		DataServer.PackageOut (new Package (CS_Command.ChangeSong, buffer));
 	}
 	
 	public static void Send_RandomSong (string type1, string type2)
 	{
 		Buffer buffer = Parse (type1, type2);
-		DataServer.PackageOut (new Package (2016, buffer));
+		DataServer.PackageOut (new Package (CS_Command.RandomSong, buffer));
 	}
 	//2019
 	public static void Send_ChangeStage (int index)
 	{
 		Buffer buffer = Parse (index);
-		DataServer.PackageOut (new Package (2019, buffer));
+		DataServer.PackageOut (new Package (CS_Command.ChangeStage, buffer));
 	}	
 	
 	public static void Send_GetReady (bool isGetReady)
 	{
 		Buffer buffer = Parse (isGetReady);
-		DataServer.PackageOut (new Package (2021, buffer));
+		DataServer.PackageOut (new Package (CS_Command.GetReady, buffer));
 	}
 	//收藏歌曲
 	public static void Send_CollectSong (string id, bool isCollect)
@@ -1431,13 +1431,13 @@ public class DataCenter
 		// The song id string is followed by a one-value bool. The 6002 reply reads them back in
 		// the same order.
 		Buffer buffer = Parse (id, isCollect);
-		DataServer.PackageOut (new Package (6001, buffer));
+		DataServer.PackageOut (new Package (CS_Command.CollectSong, buffer));
 	}
 	
 	//百人斩 创建游戏
 	public static void Send_CreateGame ()
 	{
-		DataServer.PackageOut (new Package (5001, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.CreateGame, new Buffer ()));
 	}
 	
 	//c 5005 发送出分数，如果最后一个人，服务器会直接返回 5011等
@@ -1447,28 +1447,28 @@ public class DataCenter
 		// Per the comment above, if this is the last player the server may answer with 5011
 		// (GameEnd) instead of only 5006.
 		Buffer buffer = Parse (score, niceNum, coolNum, greatNum, perfectNum, missNum);
-		DataServer.PackageOut (new Package (5005, buffer));
+		DataServer.PackageOut (new Package (CS_Command.SendScore, buffer));
 	}
 	
 	//背包信息
 	public static void Send_BagInfo (int type, int group, int pageIndex)
 	{
 		Buffer buffer = Parse (type, group, pageIndex);
-		DataServer.PackageOut (new Package (2023, buffer));
+		DataServer.PackageOut (new Package (CS_Command.BagInfo, buffer));
 	}	
 
 	// 市场数据  c 2025	
 	public static void Send_MarketInfo (int type, int pageIndex)
 	{
 		Buffer buffer = Parse (type, pageIndex);
-		DataServer.PackageOut (new Package (2025, buffer));
+		DataServer.PackageOut (new Package (CS_Command.MarketInfo, buffer));
 	}
 	
 
 	//c 5008 玩家失误
 	public static void Send_RoleMissAction ()
 	{
-		DataServer.PackageOut (new Package (5008, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.RoleMissAction, new Buffer ()));
 	}
 	
 	/// <summary>
@@ -1477,7 +1477,7 @@ public class DataCenter
 	public static void Send_ResetPassword (string phoneNumber)
 	{
 		Buffer buffer = Parse (phoneNumber);
-		DataServer.PackageOut (new Package (1009, buffer));
+		DataServer.PackageOut (new Package (CS_Command.ResetPassword, buffer));
 	}
 	
 	/// <summary>
@@ -1485,14 +1485,14 @@ public class DataCenter
 	/// </summary>
 	public static void Send_RequestRandomID ()
 	{
-		DataServer.PackageOut (new Package (7060, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.RnandomID, new Buffer ()));
 	}
 
 	//发送微信登录
 	public static void Send_RequestWeiXinLogin (string randomID)	
 	{
 		Buffer buffer = Parse (randomID);
-		DataServer.PackageOut (new Package (7090, buffer));
+		DataServer.PackageOut (new Package (CS_Command.WeiXinLogin, buffer));
 	}
 
 	//创建游客
@@ -1500,13 +1500,13 @@ public class DataCenter
 	{
 		// The sex int is sent first, then the openId as a length-prefixed string.
 		Buffer buffer = Parse (sex,openId);
-		DataServer.PackageOut (new Package (7105, buffer));
+		DataServer.PackageOut (new Package (CS_Command.PlayerSexInfo, buffer));
 	}
 	
 	//发送微信注册
 	public static void Send_RequestWeiXinRegister ()
 	{
-		DataServer.PackageOut (new Package (7200, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.WeiXinRegisterUrl, new Buffer ()));
 	}	
 
 	//发送微信注册捆绑资料
@@ -1515,14 +1515,14 @@ public class DataCenter
 		// Eight fields are sent in the order shown. Each string is length-prefixed, and each int
 		// field takes four bytes. Reordering these arguments changes the message.
 		Buffer buffer = Parse (data.sex,data.avtiveCode,data.nickname,data.province,data.city,data.openid,data.icon,data.channel);
-		DataServer.PackageOut (new Package (7301, buffer));
+		DataServer.PackageOut (new Package (CS_Command.WeiXinRegisterUserInfo, buffer));
 		Debug.Log("7301");
 	}
 
 	//用户开始游戏
 	public static void Send_UserStartGame ()
 	{
-		DataServer.PackageOut (new Package (7093, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.UserStartGame, new Buffer ()));
 	}
 
 	//微信用户创建房间
@@ -1530,7 +1530,7 @@ public class DataCenter
 	{
 		// This uses the same command ID 2003 as Send_CreateRoom but sends an empty body, with no
 		// level or password. Both get their reply through the 2004 handler.
-		DataServer.PackageOut (new Package (2003, new Buffer ()));
+		DataServer.PackageOut (new Package (CS_Command.CreateRoom, new Buffer ()));
 	}
 	
 //微信用户选择歌曲
@@ -1538,27 +1538,27 @@ public class DataCenter
 	{
 		// The mode is written before the song id, which is the reverse of the parameter order.
 		Buffer buffer = Parse (songMode,songId);
-		DataServer.PackageOut (new Package (7095, buffer));
+		DataServer.PackageOut (new Package (CS_Command.ChangeModeOrSong, buffer));
 	}
 
 	//获取BUY渠道
 	public static void Send_GetBuyChannel (int _channel)
 	{
 		Buffer buffer = Parse (_channel);
-		DataServer.PackageOut (new Package (6565, buffer));
+		DataServer.PackageOut (new Package (CS_Command.GetBuyChannel, buffer));
 	}
 
 	//openID登陆信息发送
 	public static void Send_OpenId(string _openid){
 		Buffer buffer = Parse (_openid);
-		DataServer.PackageOut (new Package (5555, buffer));
+		DataServer.PackageOut (new Package (CS_Command.OpenId, buffer));
 	}
 
 	//获取游客歌曲
 	public static void Send_GusterSong (int _index)
 	{
 		Buffer buffer = Parse (_index);
-		DataServer.PackageOut (new Package (6887, buffer));
+		DataServer.PackageOut (new Package (CS_Command.GusterGetSong, buffer));
 	}
 	
 	#endregion

@@ -17,166 +17,166 @@ public class DataServer
     {
         switch (package.CommandID)
         {
-            case 7002:
+            case SC_Command.HeartTick_Response:
                 DataCenter.PackageIn_HeartTick(package);
                 break;
-            case 9008:
+            case SC_Command.Platform_Response:
                 DataCenter.PackageIn_Platform(package);
                 break;
-            case 7003:
+            case SC_Command.KickOut_Recieve:
                 DataCenter.PackageIn_KickOut(package);
                 break;
-            case 2028:
+            case SC_Command.Logout_Response:
                 DataCenter.PackageIn_Logout(package);
                 break;
-            case 8002:
+            case SC_Command.Token_Response:
                 DataCenter.PackageIn_Token(package);
                 break;
-            case 8003:
+            case SC_Command.CreateBox_Recieve:
                 DataCenter.PackageIn_CreateBoxRecieve(package);
                 break;
-            case 1002:
+            case SC_Command.Login_Response:
                 DataCenter.PackageIn_Login(package);
                 break;
-            case 1008:
+            case SC_Command.SNCode_Response:
                 DataCenter.PackageIn_SNCode(package);
                 break;
-            case 1004:
+            case SC_Command.CodeCheck:
                 DataCenter.PackageIn_CodeCheck(package);
                 break;
-            case 1006:
+            case SC_Command.RegistAccount_Response:
                 DataCenter.PackageIn_RegistAccount(package);
                 break;
-            case 9002:
+            case SC_Command.Config_Response:
                 DataCenter.PackageIn_Config(package);
                 break;
-            case 9004:
+            case SC_Command.SongConfig_Response:
                 DataCenter.PackageIn_SongConfig(package);
                 break;
-            case 9006:
+            case SC_Command.ItemConfig_Response:
                 DataCenter.PackageIn_ItemConfig(package);
                 break;
-            case 2002:
+            case SC_Command.RoomList_Response:
                 DataCenter.PackageIn_RoomList(package);
                 break;
-            case 2002001:
+            case SC_Command.RoomList_AllRoomItem_Recieve:
                 DataCenter.PackageIn_RoomList_ItemRecieve(package);
                 break;
-            case 2002002:
+            case SC_Command.RoomList_TotalPage_Recieve:
                 DataCenter.PackageIn_RoomList_TotalPageRecieve(package);
                 break;
-            case 2004:
+            case SC_Command.CreateRoom_Response:
                 DataCenter.PackageIn_CreateRoom(package);
                 break;
-            case 2006:
+            case SC_Command.JoinRoom_Response:
                 DataCenter.PackageIn_JoinRoom(package);
                 break;
-            case 2007:
+            case SC_Command.PlayerInRoom_Recieve:
                 DataCenter.PackageIn_PlayerInRoom(package);
                 break;
-            case 2009:
+            case SC_Command.LeaveRoom_Response:
                 DataCenter.PackageIn_LeaveRoom(package);
                 break;
-            case 2010:
+            case SC_Command.PlayerOutRoom_Recieve:
                 DataCenter.PackageIn_PlayerOutRoom(package);
                 break;
-            case 2012:
+            case SC_Command.SongComplete_Response:
                 DataCenter.PackageIn_SongComplete(package);
                 break;
-            case 2013:
+            case SC_Command.PlayerMateSongLoaded_Recieve:
                 DataCenter.PackageIn_PlayerMateSongLoaded(package);
                 break;
-            case 2015:
+            case SC_Command.ChangeSong_Response:
                 DataCenter.PackageIn_ChangeSong(package);
                 break;
-            case 2017:
+            case SC_Command.RandomSong_Response:
                 DataCenter.PackageIn_RandomSong(package);
                 break;
-            case 2018:
+            case SC_Command.RoomDetailChanged_Recieve:
                 DataCenter.PackageIn_RoomDetailChanged(package);
                 break;
-            case 2020:
+            case SC_Command.ChangeStage_Response:
                 DataCenter.PackageIn_ChangeStage(package);
                 break;
-            case 2022:
+            case SC_Command.GetReady_Response:
                 DataCenter.PackageIn_GetReady(package);
                 break;
-            case 2024:
+            case SC_Command.BagInfo_Response:
                 DataCenter.PackageIn_BagInfo(package);
                 break;
-            case 2026:
+            case SC_Command.MarketInfo_Response:
                 DataCenter.PackageIn_MarketInfo(package);
                 break;
-            case 6002:
+            case SC_Command.CollectSong_Response:
                 DataCenter.PackageIn_CollectSong(package);
                 break;
-            case 2029:
+            case SC_Command.PlayerInfo_Recieve:
                 DataCenter.PackageIn_PlayerInfoChanged(package);
                 break;
-            case 2030:
+            case SC_Command.PlayerMatesInfo_Recieve:
                 DataCenter.PackageIn_PlayerMatesInfoChanged(package);
                 break;
-            case 5002:
+            case SC_Command.CreateGame_Response:
                 DataCenter.PackageIn_CreateGame(package);
                 break;
-            case 5003:
+            case SC_Command.EnterStage_Recieve:
                 DataCenter.PackageIn_EnterStage(package);
                 break;
-            case 5004:
+            case SC_Command.GameBegin_Recieve:
                 DataCenter.PackageIn_GameBegin(package);
                 break;
-            case 5006:
+            case SC_Command.SendScore_Response:
                 DataCenter.PackageIn_SendScore(package);
                 break;
-            case 5007:
+            case SC_Command.PlayerMateScore_Recieve:
                 DataCenter.PackageIn_PlayerMateScore(package);
                 break;
-            case 5009:
+            case SC_Command.RoleMissAction_Response:
                 DataCenter.PackageIn_RoleMissAction(package);
                 break;
-            case 5010:
+            case SC_Command.PlayerMateMissAction_Recieve:
                 DataCenter.PackageIn_PlayerMateMissAction(package);
                 break;
-            case 5011:
+            case SC_Command.GameEnd_Recieve:
                 DataCenter.PackageIn_GameEnd(package);
                 break;
-            case 9009:
+            case SC_Command.SystemMessage_Recieve:
                 DataCenter.PackageIn_SystemMessage(package);
                 break;
-            case 1010:
+            case SC_Command.ResetPassword:
                 DataCenter.PackageIn_ResetPassword(package);
                 break;
-            case 7070:
+            case SC_Command.RandomID_Response:
                 DataCenter.PackageIn_RandomID(package);
                 break;
-            case 7091:
+            case SC_Command.WeiXinRegisterUrl_Response:
                 DataCenter.PackageIn_WeiXinRegister(package);
                 break;
-            case 7100:
+            case SC_Command.WeiXinLogin_Push:
                 DataCenter.PackageIn_WeiXinLoginPush(package);
                 break;
-            case 7021:
+            case SC_Command.WeiXinRegisterUrl_Push:
                 DataCenter.PackageIn_WeiXinRegisterPush(package);
                 break;
-            case 7302:
+            case SC_Command.WeiXinRegisterUserInfo_Response:
                 DataCenter.PackageIn_WeiXinRegisterUserInfo_Response(package);
                 break;
-            case 7089:
+            case SC_Command.WeiXinLoginUrl_Response:
                 DataCenter.PackageIn_WeiXinLoginUrl_Response(package);
                 break;
-            case 7094:
+            case SC_Command.UserStartGame_Response:
                 DataCenter.PackageIn_UserStartGame_Response(package);
                 break;
-            case 7096:
+            case SC_Command.ChangeModeOrSong_Response:
                 DataCenter.PackageIn_ChangeModeOrSong_Response(package);
                 break;
-            case 6566:
+            case SC_Command.GetBuyChannel_Response:
                 DataCenter.PackageIn_Channel_Response(package);
                 break;
-            case 5556:
+            case SC_Command.OpenId_Response:
                 DataCenter.PackageIn_Openid_Response(package);
                 break;
-            case 6888:
+            case SC_Command.GusterGetSong_Response:
                 DataCenter.PackageIn_GusterSong(package);
                 break;
         }
