@@ -4,8 +4,7 @@ using System.Text;
 public class DataParse {
 
     public static SongData Parse(string s) {
-        SongData _data = LitJson.JsonMapper.ToObject<SongData>(s);
-        return _data;
+        return LitJson.JsonMapper.ToObject<SongData>(s);
     }
     /// <summary>
     /// 秒数转计时字符
