@@ -75,7 +75,6 @@ public class FileTool : MonoBehaviour {
 
     public bool Exists(string id) {
         FileInfo info = new FileInfo(basePath + "//" + id + ".mp3");
-        string path = basePath + "//" + id + ".mp3";
         return info.Exists;
     }
 
