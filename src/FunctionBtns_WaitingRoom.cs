@@ -65,19 +65,19 @@ public class FunctionBtns_WaitingRoom : DanceButtonPanel
         // Rank, shop and bag only raise tip -98 and take focus; they never call BtnClick.
         if (button == myRankBtn.gameObject)
         {
-            TipCanvas.instance.Show(-98);
+            TipCanvas.instance.Show((int)TipCanvas.TipType.NoticePanel);
             currentButton = myRankBtn;
             return;
         }
         else if (button == myShopBtn.gameObject)
         {
-            TipCanvas.instance.Show(-98);
+            TipCanvas.instance.Show((int)TipCanvas.TipType.NoticePanel);
             currentButton = myShopBtn;
             return;
         }
         else if (button == myBagBtn.gameObject)
         {
-            TipCanvas.instance.Show(-98);
+            TipCanvas.instance.Show((int)TipCanvas.TipType.NoticePanel);
             currentButton = myBagBtn;
             return;
         }
