@@ -97,7 +97,7 @@ public class DanceButton : MonoBehaviour {
     /// <param name="type"></param>
     /// <returns></returns>
     public DanceButton DirectionEnter(KeyType type) {
-        DanceButton emptyBtn = this;
+        DanceButton nextBtn = this;
         switch (type) {
             case KeyType.Up:
 
@@ -115,7 +115,7 @@ public class DanceButton : MonoBehaviour {
 
                     Hover(false);
                     myUpButton.Hover(true);
-                    emptyBtn = myUpButton;
+                    nextBtn = myUpButton;
                 }
                 break;
             case KeyType.Down:
@@ -131,7 +131,7 @@ public class DanceButton : MonoBehaviour {
                 if (myDownButton != null && myDownButton.gameObject.activeSelf) {
                     Hover(false);
                     myDownButton.Hover(true);
-                    emptyBtn = myDownButton;
+                    nextBtn = myDownButton;
                 }
                 break;
             case KeyType.Left:
@@ -147,7 +147,7 @@ public class DanceButton : MonoBehaviour {
                         Hover(false);
                     }
                     myLeftButton.Hover(true);
-                    emptyBtn = myLeftButton;
+                    nextBtn = myLeftButton;
                         
                 }
                 break;
@@ -164,25 +164,25 @@ public class DanceButton : MonoBehaviour {
                             if (!SelectPanel.Instance.m_isSelectSong) {
                                 Hover(false);
                                 myRightButton.Hover(true);
-                                emptyBtn = myRightButton;
+                                nextBtn = myRightButton;
                             }
                             else {
                               
                                 Hover(false);
                                 if (GameVO.m_currentSongInfo.key4) {
-                                    emptyBtn=SelectPanel.Instance.Select4KeyBtn();
+                                    nextBtn=SelectPanel.Instance.Select4KeyBtn();
                                 }
                                 else if (!GameVO.m_currentSongInfo.key4 && GameVO.m_currentSongInfo.key5) {
-                                    emptyBtn = SelectPanel.Instance.Select5KeyBtn();
+                                    nextBtn = SelectPanel.Instance.Select5KeyBtn();
                                 }else if(!GameVO.m_currentSongInfo.key4 && !GameVO.m_currentSongInfo.key5 && GameVO.m_currentSongInfo.difficult) {
-                                    emptyBtn = SelectPanel.Instance.SelectHardKeyBtn();
+                                    nextBtn = SelectPanel.Instance.SelectHardKeyBtn();
                                 }
                             }
                         }else {
 
                             Hover(false);
                             myRightButton.Hover(true);
-                            emptyBtn = myRightButton;
+                            nextBtn = myRightButton;
                         }
                     }
                     else {
@@ -194,13 +194,13 @@ public class DanceButton : MonoBehaviour {
                             else {
                                 myRightButton.Hover(true);
                             }
-                            emptyBtn = myRightButton;
+                            nextBtn = myRightButton;
                         }
                     }
                 }
                 break;
         }
-        return emptyBtn;
+        return nextBtn;
     }
     /// <summary>
     /// 当enter按下，选择按钮按下状态
