@@ -89,7 +89,7 @@ public class MyThread
 
                 // Frame = 4-byte big-endian size, then size bytes of body. The size does not count
                 // the header, so a size of 10 needs 14 buffered bytes.
-                int size = (int)((bHead[0] << 24) | (bHead[1] << 16) | (bHead[2] << 8) | bHead[3]);
+                int size = (bHead[0] << 24) | (bHead[1] << 16) | (bHead[2] << 8) | bHead[3];
                 // Size must cover at least the 4-byte command id of Package and fit in a Buffer.
                 // Otherwise the bytes are left in _stream and every later call stops here too, so
                 // the stream never recovers.
