@@ -252,7 +252,7 @@ public class SongList : MonoBehaviour
                 {
                     for (int i = selectIndex; i < allSongItem.Count; i++)
                     {
-                        allSongItem[i].transform.localPosition = new Vector3(0, -44F * i - InfoTipY);
+                        allSongItem[i].transform.localPosition = new Vector3(0, -ItemIntervalY * i - InfoTipY);
                     }
                     // Only moves the page controls when the page has more than 8 rows.
                     if (allSongItem.Count > MaxSongItemNum - 2)
@@ -265,7 +265,7 @@ public class SongList : MonoBehaviour
                 {
                     for (int i = selectIndex; i < allSongItem.Count; i++)
                     {
-                        allSongItem[i].transform.localPosition = new Vector3(0, -44F * i - downH);
+                        allSongItem[i].transform.localPosition = new Vector3(0, -ItemIntervalY * i - downH);
                     }
                 }
                 if (allSongItem.Count > MaxSongItemNum - 2)
@@ -286,7 +286,7 @@ public class SongList : MonoBehaviour
                 {
                     for (int i = selectIndex; i < allSongItem.Count; i++)
                     {
-                        allSongItem[i].transform.localPosition = new Vector3(0, -44F * i);
+                        allSongItem[i].transform.localPosition = new Vector3(0, -ItemIntervalY * i);
                     }
                     if (allSongItem.Count > MaxSongItemNum - 2)
                     {
@@ -298,7 +298,7 @@ public class SongList : MonoBehaviour
                 {
                     for (int i = selectIndex; i < allSongItem.Count; i++)
                     {
-                        allSongItem[i].transform.localPosition = new Vector3(0, -44F * i - downH);
+                        allSongItem[i].transform.localPosition = new Vector3(0, -ItemIntervalY * i - downH);
                     }
                 }
                 if (allSongItem.Count > MaxSongItemNum - 2)
@@ -341,13 +341,13 @@ public class SongList : MonoBehaviour
                 item = CreatItem();
             }
             item.gameObject.SetActive(true);
-            item.transform.localPosition = new Vector3(0, -44F * allSongItem.Count);
+            item.transform.localPosition = new Vector3(0, -ItemIntervalY * allSongItem.Count);
             item.SetData(songListInfo[(pageIndex - 1) * MaxSongItemNum + i]);
             allSongItem.Add(item);
         }
 
         // 23 songs show "2/3"; an empty list shows "1/0".
-        myPageTxt.text = pageIndex + "/" + Mathf.CeilToInt(songListInfo.Count / 10f);
+        myPageTxt.text = pageIndex + "/" + Mathf.CeilToInt(songListInfo.Count / (float)MaxSongItemNum);
     }
 
     /// <summary>
