@@ -643,14 +643,14 @@ public class SelectPanel : DanceButtonPanel {
             // The whole first grid is cloned as the second grid and placed one full list height
             // above it. With 80-unit rows and 20 songs, that puts it at y = 1600. The two grids
             // take turns, so the list appears to loop.
-            GameObject gameObject = Instantiate(m_grid.gameObject) as GameObject;
-            gameObject.transform.SetParent(m_grid.transform.parent);
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = Vector3.up*80f*GameVO.songConfigInfo.Count;
+            GameObject secondGrid = Instantiate(m_grid.gameObject) as GameObject;
+            secondGrid.transform.SetParent(m_grid.transform.parent);
+            secondGrid.transform.localScale = Vector3.one;
+            secondGrid.transform.localPosition = Vector3.up*80f*GameVO.songConfigInfo.Count;
 
           
 
-            m_grid2OriginPos = gameObject.transform.localPosition;
+            m_grid2OriginPos = secondGrid.transform.localPosition;
             GameVO.m_isFirstEnterRoom = false;
         }
 
