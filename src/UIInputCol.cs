@@ -60,8 +60,7 @@ public class UIInputCol : MonoBehaviour
 			this.CursorMoveRight(_tmp);
 		}
 		
-		var _retStr = new string(this.m_charList.ToArray());
-		return _retStr;
+		return new string(this.m_charList.ToArray());
 	}
 
 	public string RemoveCharList()
