@@ -488,8 +488,7 @@ public class StagePanel : DanceButtonPanel
                 }
                 if (i < roomListCount)
                 {
-                    var curRoom = _data.AllRoomData[i];
-                    item.GetComponent<UIRoomItem>().SetData(curRoom);
+                    item.GetComponent<UIRoomItem>().SetData(_data.AllRoomData[i]);
                     item.transform.GetChild(0).GetChild(1).gameObject.SetActive(true);
                 }
                 if (i == 0)
