@@ -179,37 +179,37 @@ public class TestRoomListManager : MonoBehaviour
             {
                 // Entries fill forward from the centre and wrap past the end; with 8 entries and
                 // _idx 7, slots 3-6 get 7, 8, 1, 2.
-                int num = _idx + i;
-                if (num > m_datas.Length)
+                int idx = _idx + i;
+                if (idx > m_datas.Length)
                 {
-                    m_roomItems[divLength + i].SetData(m_datas[num - m_datas.Length - 1]);
+                    m_roomItems[divLength + i].SetData(m_datas[idx - m_datas.Length - 1]);
                 }
                 else
                 {
-                    m_roomItems[divLength + i].SetData(m_datas[num - 1]);
+                    m_roomItems[divLength + i].SetData(m_datas[idx - 1]);
                 }
             }
             //向前添加数据
             for (int i = 1; i < 4; i++)
             {
-                // num 0 maps to the last entry and negatives count back from it; with 8 entries
+                // idx 0 maps to the last entry and negatives count back from it; with 8 entries
                 // and _idx 1, slots 2, 1 and 0 get 8, 7 and 6.
-                int num = _idx - i;
-                if (num >= 0)
+                int idx = _idx - i;
+                if (idx >= 0)
                 {
-                    if (num == 0)
+                    if (idx == 0)
                     {
                         m_roomItems[divLength - i].SetData(m_datas[m_datas.Length - 1]);
                     }
                     else
                     {
-                        m_roomItems[divLength - i].SetData(m_datas[num - 1]);
+                        m_roomItems[divLength - i].SetData(m_datas[idx - 1]);
                     }
 
                 }
                 else
                 {
-                    m_roomItems[divLength - i].SetData(m_datas[m_datas.Length + num - 1]);
+                    m_roomItems[divLength - i].SetData(m_datas[m_datas.Length + idx - 1]);
                 }
             }
         }
