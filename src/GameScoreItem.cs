@@ -43,7 +43,7 @@ public class GameScoreItem : MonoBehaviour
 				break;
 			}
 			// Closes a tenth of the gap per frame, rounded up: 0 to 100 gives 10, then 19.
-			_score=(int)Mathf.CeilToInt(Mathf.Lerp(_score,endScore,0.1f));
+			_score=Mathf.CeilToInt(Mathf.Lerp(_score,endScore,0.1f));
 			myTxt.text=PickText(_name, _score);
 			yield return null;
 		}
