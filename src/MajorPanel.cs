@@ -170,12 +170,12 @@ public class MajorPanel : DanceButtonPanel {
         {
             // The market and bag buttons only show tip -98 and keep focus; they never change
             // index.
-            TipCanvas.instance.Show(-98);
+            TipCanvas.instance.Show((int)TipCanvas.TipType.NoticePanel);
             currentButton = myMarketBtn;
         }
         else if (button == myBagBtn.gameObject)
         {
-            TipCanvas.instance.Show(-98);
+            TipCanvas.instance.Show((int)TipCanvas.TipType.NoticePanel);
             currentButton = myBagBtn;
         }
     }
