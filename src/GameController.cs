@@ -260,14 +260,14 @@ public class GameController : MonoBehaviour
     void GetFullMarks(System.Collections.Generic.List<KeyIconData> _list) 
     {
         GameVO.m_fullMarks = 0;
-        int num = _list.Count;
+        int count = _list.Count;
         // The maximum assumes every hit is Perfect: each hit at its tier's rate (200, 332, 466)
         // up to the 100th, plus 600 for each hit after that. With 150 notes, remainder is 50 and
         // the total is 4000 + 9960 + 23300 + 30000 = 67260; with 30 notes it is 4000 + 3320.
-        int remainder = num - Mathf.Min(num, 100);
-        GameVO.m_fullMarks += Mathf.Min(num, 20) * 200;
-        GameVO.m_fullMarks += (Mathf.Min(num, 50) - Mathf.Min(num, 20)) * 332;
-        GameVO.m_fullMarks += (Mathf.Min(num, 100) - Mathf.Min(num, 50)) * 466;
+        int remainder = count - Mathf.Min(count, 100);
+        GameVO.m_fullMarks += Mathf.Min(count, 20) * 200;
+        GameVO.m_fullMarks += (Mathf.Min(count, 50) - Mathf.Min(count, 20)) * 332;
+        GameVO.m_fullMarks += (Mathf.Min(count, 100) - Mathf.Min(count, 50)) * 466;
         GameVO.m_fullMarks += remainder * 600;
     }
 
