@@ -355,8 +355,7 @@ public class KeyIconPanelMgr : MonoBehaviour {
     /// </summary>  
     /// <param name="_num">数字</param>
     public void SetComboNum(int _num) {
-        string str = _num.ToString();
-        char[] strchar = str.ToCharArray();
+        char[] strchar = _num.ToString().ToCharArray();
         // Fills the sprites from the right: 42 with three sprites sets sprites 1 and 2 to "4" and
         // "2" and leaves sprite 0 unchanged. A number with more digits than sprites gives a
         // negative index and throws.
