@@ -180,13 +180,11 @@ public class LoadManager : MonoBehaviour {
                 songList.RemoveAt(0);
             }
             else {
-                string s = null;
                 bool isNeedSave = false;
                 WWW songLoad;
                 if (FileTool.instance.Exists(songList[0].id)) {
                     isNeedSave = false;
                     songLoad = new WWW(PathURL + "/" + songList[0].id + ".mp3");
-                    s= PathURL + "/" + songList[0].id + ".mp3";
                     if(GameVO.roomDetail!=null) {
                         if (songList[0].id == GameVO.roomDetail.songID) {
                             GameVO.m_isClickSong = false;
@@ -206,7 +204,6 @@ public class LoadManager : MonoBehaviour {
                         GameVO.configInfo.webSite = GusterSongURL;
                     }
                     songLoad = new WWW(GameVO.configInfo.webSite+  _songConfigInfo.url);
-                     s = GameVO.configInfo.webSite + _songConfigInfo.url;
                     if (SelectPanel.Instance != null) {
                         if (SelectPanel.Instance.gameObject.activeSelf) {
                             if (GameVO.m_isClickSong) {
@@ -356,7 +353,6 @@ public class LoadManager : MonoBehaviour {
                     url = _songConfigInfo.songLetter3URL;
                 }
 
-                string s = GameVO.configInfo.webSite + url;
                 WWW songLetterLoad = new WWW(GameVO.configInfo.webSite + url);
                 yield return songLetterLoad;
                 if (songLetterLoad.isDone && songLetterLoad.error == null) {
