@@ -36,7 +36,6 @@ public class UIActivePanel : DanceButtonPanel {
     private DanceButton m_123Btn;
     [SerializeField]
     private UIInputCol m_uiInputCol;
-    private static Dictionary<string, int> fy;
 
 	public static UIActivePanel Instance
 	{
